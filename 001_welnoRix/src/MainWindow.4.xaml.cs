@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Media;
 using System.Windows.Shell;
+using DeviceConfigurationCtrl;
 
 namespace welnoRix
 {

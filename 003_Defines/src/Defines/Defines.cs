@@ -169,6 +169,8 @@ namespace Defines
         LS_PS = 16,
         LS_2W = 32,
         LS_3W = 64,
+
+        LSTYP_NONE = LS_NO,
     }
 
     [Flags]
@@ -178,6 +180,11 @@ namespace Defines
         BUILT_BY_FRONT = 0,
         BUILT_BY_REAR = 1,
         BUILT_BY_FRONT_AND_REAR = 2,
+
+        // The same codes as the wizard names them
+        PREOUT = BUILT_BY_FRONT,
+        PARALLEL = BUILT_BY_REAR,
+        STEREO = BUILT_BY_FRONT_AND_REAR,
     }
 
     /// <summary>
@@ -234,6 +241,106 @@ namespace Defines
         /// CH_UNK, 0xFF, lies outside every valid combination of the three fields.
         /// </summary>
         CH_UNK = 0xFF,
+
+        // The names below are the codes above under the names other parts use; the language key
+        // that labels each one (03/11XX front 0xXX, 03/10YY bandwidth YY) tells which code it is.
+
+        // Side bits of a channel type, as the wizard's input page names them
+        CHANNEL_TYPE_MASK = (int)CHANNEL_MASK_LR.MASK_LR,
+        CHANNEL_UNUSED = (int)CHANNEL_MASK_LR.VALUE_MONO,
+        CHANNEL_LEFT = (int)CHANNEL_MASK_LR.VALUE_LEFT,
+        CHANNEL_RIGHT = (int)CHANNEL_MASK_LR.VALUE_RIGHT,
+        CHTYP_NONE = CH_NC,
+
+        // Input roles offered by the wizard; an unassigned input is 0
+        NO_ASSIGN = CH_NC,
+        UNUSED = CH_NC,
+        SL = CH_FL,
+        SL_PRE = CH_FL_MD,
+        SL_SUBWOOFER_PARALLEL = CH_FL_TW,
+        SL_SURROUND_PARALLEL = CH_FL_WF,
+        SR = CH_FR,
+        SR_PRE = CH_FR_MD,
+        SR_SUBWOOFER_PARALLEL = CH_FR_TW,
+        SR_SURROUND_PARALLEL = CH_FR_WF,
+        SC = CH_RL,
+        SC_SUBWOOFER_PARALLEL = CH_RL_TW,
+        SC_SURROUND_PARALLEL = CH_RL_WF,
+        SBL = CH_RR,
+        SBL_SUBWOOFER_PARALLEL = CH_RR_TW,
+        SBL_SURROUND_PARALLEL = CH_RR_WF,
+        SBR = CH_CN,
+        SBR_SUBWOOFER_PARALLEL = CH_CN_TW,
+        SBR_SURROUND_PARALLEL = CH_CN_WF,
+        SLH = CH_SB,
+        SRH = CH_SL,
+        SP = CH_SR,
+
+        // The same roles as the wizard's coherence checks name them, in the order of their list
+        // index within each front (full mix, surround parallel, pre, subwoofer parallel)
+        FRONT_LEFT_L1_FULL_MIX_WEIGHTED = SL,
+        FRONT_LEFT_L2_FULL_MIX_WEIGHTED = SL_SURROUND_PARALLEL,
+        FRONT_LEFT_L1_MIX_BASS_MIX_WEIGHTED = SL_PRE,
+        FRONT_LEFT_L2_MIX_BASS_MIX_WEIGHTED = SL_SUBWOOFER_PARALLEL,
+        FRONT_RIGHT_L1_FULL_MIX_WEIGHTED = SR,
+        FRONT_RIGHT_L2_FULL_MIX_WEIGHTED = SR_SURROUND_PARALLEL,
+        FRONT_RIGHT_L1_MIX_BASS_MIX_WEIGHTED = SR_PRE,
+        FRONT_RIGHT_L2_MIX_BASS_MIX_WEIGHTED = SR_SUBWOOFER_PARALLEL,
+        REAR_LEFT_L1_HYBRID_MIX_WEIGHTED = SC,
+        REAR_LEFT_L2_HYBRID_MIX_WEIGHTED = SC_SURROUND_PARALLEL,
+        REAR_LEFT_L1_SURROUND_MIX_WEIGHTED = SC_SUBWOOFER_PARALLEL,
+        REAR_RIGHT_L1_HYBRID_MIX_WEIGHTED = SBL,
+        REAR_RIGHT_L2_HYBRID_MIX_WEIGHTED = SBL_SURROUND_PARALLEL,
+        REAR_RIGHT_L1_SURROUND_MIX_WEIGHTED = SBL_SUBWOOFER_PARALLEL,
+        CENTRAL_L1_FULL_MIX_UNWEIGHTED_NO_XO = SBR,
+        CENTRAL_L2_FULL_MIX_UNWEIGHTED_NO_XO = SBR_SURROUND_PARALLEL,
+        CENTRAL_L3_BASS_MIX_UNWEIGHTED_NO_XO = SBR_SUBWOOFER_PARALLEL,
+
+        // Input sources of the input configuration dialog
+        TYPE_INPUT_ANALOG_MASK = CH_FL,
+        TYPE_INPUT_ANALOG_STEREO_LEFT = CH_FL_TW,
+        TYPE_INPUT_ANALOG_STEREO = CH_FL_MD,
+        TYPE_INPUT_ANALOG_STEREO_RIGHT = CH_FL_WF,
+        TYPE_INPUT_OPT_MASK = CH_FR,
+        TYPE_INPUT_OPT_STEREO_LEFT = CH_FR_TW,
+        TYPE_INPUT_OPT_STEREO = CH_FR_MD,
+        TYPE_INPUT_OPT_STEREO_RIGHT = CH_FR_WF,
+        TYPE_INPUT_USBADAPTIVE_MASK = CH_RL,
+        TYPE_INPUT_USBADAPTIVE_STEREO_LEFT = CH_RL_TW,
+        TYPE_INPUT_USBADAPTIVE_STEREO_RIGHT = CH_RL_WF,
+        TYPE_INPUT_A2DP_MASK = CH_RR,
+        TYPE_INPUT_A2DP_STEREO_LEFT = CH_RR_TW,
+        TYPE_INPUT_A2DP_STEREO_RIGHT = CH_RR_WF,
+        TYPE_INPUT_FM_MASK = CH_CN,
+        TYPE_INPUT_FM_STEREO_LEFT = CH_CN_TW,
+        TYPE_INPUT_FM_STEREO_RIGHT = CH_CN_WF,
+        TYPE_INPUT_USB_MASK = CH_SB,
+        TYPE_INPUT_BLUETOOTH_MASK = CH_SL,
+        TYPE_INPUT_SIGGEN_MASK = CH_SR,
+        TYPE_INPUT_MASK = CH_UNK,
+
+        // External subwoofer roles checked by the wizard's NeedSubComp: no input code above uses
+        // these values, so the check never matches an input the lists offer.
+        EXT_SUB_10_UNWEIGHTED = 0xC0,
+        EXT_SUB_10_WEIGHTED = 0xC1,
+        EXT_SUB_10_OFF_TARGET = 0xC2,
+        EXT_SUB_11_UNWEIGHTED = 0xC3,
+        EXT_SUB_11_WEIGHTED = 0xC4,
+        EXT_SUB_11_OFF_TARGET = 0xC5,
+        EXT_SUB_20_UNWEIGHTED = 0xC6,
+        EXT_SUB_20_WEIGHTED = 0xC7,
+        EXT_SUB_20_OFF_TARGET = 0xC8,
+        EXT_SUB_21_UNWEIGHTED = 0xC9,
+        EXT_SUB_21_WEIGHTED = 0xCA,
+        EXT_SUB_21_OFF_TARGET = 0xCB,
+        EXT_SUB_30_UNWEIGHTED = 0xCC,
+        EXT_SUB_30_WEIGHTED = 0xCD,
+        EXT_SUB_30_OFF_TARGET = 0xCE,
+        EXT_SUB_31_UNWEIGHTED = 0xD0,
+        EXT_SUB_31_WEIGHTED = 0xD1,
+        EXT_SUB_31_OFF_TARGET = 0xD2,
+        EXT_SUB_MASK = 0xF8,
+        EXT_SUB_10 = 0xE0,
     }
 
     [Flags]
@@ -242,7 +349,10 @@ namespace Defines
         FIRST_CONNECTION = -1,      // Just after starting the app
         NOT_CONNECTED = 0x00,       // Disconnected from the USB device
         APPLICATION = 0x01,         // Connected to the USB device with the app
-        BOOTLOADER = 0x02           // Connected to the USB device with the bootloader
+        BOOTLOADER = 0x02,          // Connected to the USB device with the bootloader
+        DEVICE_CONNECTION_STATUS_UNKNOWN = FIRST_CONNECTION,
+        NO_CONFIG_CHANGE = -2,      // Read without asking after the first connection
+        USB_ERROR = 0x03            // The USB device did not answer
     };
 
     public enum OPCODES
@@ -325,6 +435,7 @@ namespace Defines
         MSG_SERIAL_NUMBER = 0x0B,
 
         MSG_DRC_FWVER_QUERY = 0x39,
+        MSG_IDL_VERSION_QUERY = 0x3A,
         MSG_DRC_PCBYE = 0x35,
         MSG_DEVICE_RESET = 0x08,
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace WizardCtrl
+namespace DeviceConfigurationCtrl
 {
     public static class Utils
     {
