@@ -758,9 +758,9 @@ namespace welnoRix
                                                     selected_filters[0],
                                                     selected_filters[1],
                                                     selected_filters[2],
-                                                    (Pinpoint[])selecet_eqs[0],
-                                                    (Pinpoint[])selecet_eqs[1],
-                                                    (Pinpoint[])selecet_eqs[2]);
+                                                    (DeviceConfigurationCtrl.Pinpoint[])selecet_eqs[0],
+                                                    (DeviceConfigurationCtrl.Pinpoint[])selecet_eqs[1],
+                                                    (DeviceConfigurationCtrl.Pinpoint[])selecet_eqs[2]);
 
         }
 

@@ -457,7 +457,7 @@ namespace welnoRix
 
         private void HelpMenu_CheckForUpdatesOnStartupItem_Click(object sender, RoutedEventArgs e)
         {
-            string config_filename = APPLICATION_DATA + @"\Audison\welnoRix\config.xml";
+            string config_filename = APPLICATION_DATA + CONFIG_DIRECTORY + CONFIG_FILENAME;
             string config_nodevalue;
             // The sender must be a MenuItem. Its checked state is stored as "yes" or "no".
             if((sender as System.Windows.Controls.MenuItem).IsChecked)

@@ -106,7 +106,10 @@ namespace welnoRix
             }
             device_config.FlattenerStatus = 255;
             Message.MsgFlStat(255);
+            SettingsDeEqualizerMenu_DisabledItem.Checked -= SettingsDeEqualizerMenu_DisabledItem_Checked;
             SettingsDeEqualizerMenu_DisabledItem.IsChecked = true;
+            SettingsDeEqualizerMenu_DisabledItem.Checked += SettingsDeEqualizerMenu_DisabledItem_Checked;
+            MainStatusBar_DeeqStatus.IsChecked = false;
             SettingsDeEqualizerMenu_EnabledItem.IsEnabled = false;
             SettingsDeEqualizerMenu_ResetItem.IsEnabled = false;
         }

@@ -9,7 +9,6 @@ namespace welnoRix
     using Cryptography;
     using WizardCtrl;
     using System.Windows.Threading;
-    using ControlLib;
     using USBCommCtrl;
     using System.IO;
     using System.Windows.Resources;

@@ -8,7 +8,6 @@ namespace welnoRix
     using LanguageCtrl;
     using WizardCtrl;
     using System.Windows.Threading;
-    using ControlLib;
     using USBCommCtrl;
     using System.Windows.Resources;
     using System.Threading;

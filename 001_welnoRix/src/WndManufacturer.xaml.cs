@@ -10,7 +10,6 @@ using BassBoostCtrl;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
 using WizardCtrl;
-using WizardCtrl.Pagers;
 using ChannelsListCtrl;
 using LevelsCtrl;
 using FilterSettingsCtrl;

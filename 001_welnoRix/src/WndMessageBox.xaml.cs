@@ -30,7 +30,7 @@ namespace welnoRix
         /// A single-button box. Buttons 2 and 3 are collapsed and their content cleared so no text
         /// is left from the XAML.
         /// </summary>
-        public WndMessageBox(Window owner, LabelItem header, LabelItem message, LabelItem caption1, WND_MESSAGE_TYPE type, bool persistent)
+        public WndMessageBox(Window owner, LabelItem header, LabelItem message, LabelItem caption1, WND_MESSAGE_TYPE type, bool persistent = false)
         {
             InitializeComponent();
 
@@ -51,7 +51,7 @@ namespace welnoRix
             Persistent = persistent;
         }
 
-        public WndMessageBox(Window owner, LabelItem header, LabelItem message, LabelItem caption1, LabelItem caption2, WND_MESSAGE_TYPE type, bool persistent)
+        public WndMessageBox(Window owner, LabelItem header, LabelItem message, LabelItem caption1, LabelItem caption2, WND_MESSAGE_TYPE type, bool persistent = false)
         {
             InitializeComponent();
 

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using DeviceConfigurationCtrl;
 using LanguageCtrl;
+using WizardCtrl;
 
 namespace welnoRix
 {
