@@ -17,23 +17,17 @@ namespace welnoRix
 
         /// <summary>
         /// Asks the site whether a newer program or firmware exists for these versions (it answers
-        /// "1" when one does). 1: a newer version exists and its download page was opened;
-        /// 0: none is newer; -1: the site could not be reached.
+        /// "1" when one does). 0: a newer version exists (the caller tells the user); 1: the
+        /// versions are current; -1: the site could not be reached.
         /// </summary>
         public static int CheckUpdate(string productId, string appVersion, string fwVersion)
         {
             try
             {
-                string answer;
                 using (System.Net.WebClient client = new System.Net.WebClient())
                 {
-                    answer = client.DownloadString(Url("update", "product", productId, "app", appVersion, "fw", fwVersion));
+                    return (client.DownloadString(Url("update", "product", productId, "app", appVersion, "fw", fwVersion)).Trim() == "1") ? 0 : 1;
                 }
-                if (answer.Trim() != "1")
-                {
-                    return 0;
-                }
-                return (Open("download", "product", productId, "app", appVersion, "fw", fwVersion) == 0) ? 1 : -1;
             }
             catch (Exception)
             {
@@ -85,7 +79,7 @@ namespace welnoRix
         /// <summary>
         /// Address/page?name=value&amp;... from name, value pairs.
         /// </summary>
-        private static string Url(string page, string[] query)
+        private static string Url(string page, params string[] query)
         {
             if (string.IsNullOrEmpty(Address))
             {
