@@ -23,7 +23,8 @@ namespace welnoRix
         }
 
         /// <summary>
-        /// Closes the windows the main window owns, except message boxes made persistent. The USB
+        /// Closes the windows the main window owns, except message boxes made persistent and the
+        /// firmware update's progress window (the unit re-enumerates while it runs). The USB
         /// status event calls it from its own thread: the closing then runs on the UI thread.
         /// </summary>
         public void CloseAllWindows()
@@ -36,7 +37,7 @@ namespace welnoRix
             foreach (Window window in OwnedWindows)
             {
                 WndMessageBox box = window as WndMessageBox;
-                if (box == null || !box.Persistent)
+                if (!(window is WndDeviceUpdate) && (box == null || !box.Persistent))
                 {
                     window.Close();
                 }
