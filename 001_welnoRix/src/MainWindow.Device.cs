@@ -48,7 +48,8 @@ namespace welnoRix
         }
 
         /// <summary>
-        /// The update check at start: once per start, and only a found update is shown.
+        /// The update check at start, once per start and silent: WebClient.CheckUpdate itself
+        /// offers a new version; "up to date" and a failed connection show nothing.
         /// </summary>
         private void AutoCheckUpdate()
         {
@@ -59,11 +60,7 @@ namespace welnoRix
             update_checked = true;
 
             string firmware = ((usbdev != null) && usbdev.IsDeviceAttached) ? usbdev.FirmwareVersion : string.Empty;
-            if (WebClient.CheckUpdate("YOUR_PRODUCT_ID", System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString(), firmware) == 0)
-            {
-                WndMessageBox wnd_message = new WndMessageBox(this, langpack.GetItem("08", "08"), langpack.GetItem("08", "0801"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR, false);
-                wnd_message.ShowDialog();
-            }
+            WebClient.CheckUpdate("YOUR_PRODUCT_ID", System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString(), firmware);
         }
 
         /// <summary>
