@@ -19,10 +19,9 @@ namespace WizardCtrl
 
 		public bool NeedSubComp()
 		{
-            // The cast to byte unboxes SelectedValue, so it holds only while every combo box has a
-            // selection whose boxed type is byte; a null or other type throws here.
-            byte[] channels_map = { ((byte)Ch1.SelectedValue), ((byte)Ch2.SelectedValue), ((byte)Ch3.SelectedValue), ((byte)Ch4.SelectedValue), 
-											((byte)Ch5.SelectedValue), ((byte)Ch6.SelectedValue) };
+            // Convert.ToByte takes the boxed CHANNEL_TYPE of each selection.
+            byte[] channels_map = { Convert.ToByte(Ch1.SelectedValue), Convert.ToByte(Ch2.SelectedValue), Convert.ToByte(Ch3.SelectedValue), Convert.ToByte(Ch4.SelectedValue), 
+											Convert.ToByte(Ch5.SelectedValue), Convert.ToByte(Ch6.SelectedValue) };
 
 			bool extsub10 = (channels_map[0] == (byte)Defines.CHANNEL_TYPE.EXT_SUB_10_UNWEIGHTED)
 						|| (channels_map[0] == (byte)Defines.CHANNEL_TYPE.EXT_SUB_10_WEIGHTED)
@@ -307,8 +306,7 @@ namespace WizardCtrl
 		public bool CheckInputConfiguration()
 		{
 			var returnValue = true;
-            // Convert.ToByte accepts an enum or any numeric SelectedValue, unlike the direct byte
-            // unboxing in NeedSubComp.
+            // Convert.ToByte accepts an enum or any numeric SelectedValue.
             byte[] channels_map = { Convert.ToByte(Ch1.SelectedValue), Convert.ToByte(Ch2.SelectedValue), Convert.ToByte(Ch3.SelectedValue), Convert.ToByte(Ch4.SelectedValue), 
 											Convert.ToByte(Ch5.SelectedValue), Convert.ToByte(Ch6.SelectedValue) };
 			// Each coherence check returns the inputs in a faulty group, or an empty array when

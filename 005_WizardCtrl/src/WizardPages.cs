@@ -624,4 +624,69 @@ namespace WizardCtrl
             InitializeComponent();
         }
     }
+
+    /// <summary>
+    /// Wizard page where each speaker of theWizard.spkconf gets its amplifier output. Next on it
+    /// finishes the wizard.
+    /// </summary>
+    public class WizardPageSpeakerConnectionSetup : WizardPage
+    {
+        private LanguagePack lp;
+
+        public WizardPageSpeakerConnectionSetup(Wizard wizard, int index, UserControl page, LanguagePack langpack) : base(wizard, index, page)
+        {
+            lp = langpack;
+            (Page as PageSpeakerConnectionSetup).Speakers.lp = lp;
+            (Page as PageSpeakerConnectionSetup).Speakers.OnConfigurationWarning += Speakers_OnConfigurationWarning;
+        }
+
+        public override void Init()
+        {
+            theWizard.SetButtonEnable(0, true);
+            theWizard.SetButtonContent(0, lp.GetItem("06", "0101"));
+
+            theWizard.SetButtonEnable(1, true);
+            theWizard.SetButtonContent(1, lp.GetItem("06", "0104"));
+
+            theWizard.SetButtonEnable(2, false);
+            theWizard.SetButtonContent(2, null);
+
+            theWizard.SetButtonEnable(3, true);
+            theWizard.SetButtonContent(3, lp.GetItem("06", "0102"));
+
+            LanguageManager.SetElementStyle((Page as PageSpeakerConnectionSetup).TxtBody, lp.GetItem("06", "020701"));
+
+            (Page as PageSpeakerConnectionSetup).Speakers.Init(theWizard.spkconf);
+        }
+
+        private void Speakers_OnConfigurationWarning(Object sender, ConfigurationWarningEventArgs e)
+        {
+            theWizard.SetButtonEnable(0, e.WrnId == 0);
+        }
+
+        public override void BtnCommand1()
+        {
+            theWizard.GoToNextPage();
+        }
+
+        public override void BtnCommand2()
+        {
+            theWizard.GoToPrevPage();
+        }
+
+        public override void BtnCommand3()
+        {
+            /* Nothing to do */
+        }
+
+        public override void BtnCommand4()
+        {
+            theWizard.Cancel();
+        }
+
+        public override void NewIncomingMessage(IncomingMessage msg)
+        {
+            /* Nothing to do */
+        }
+    }
 }
