@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -30,7 +31,7 @@ namespace RoundCheckBoxCtrl
             lamp = new Ellipse();
             lamp.Width = 14;
             lamp.Height = 14;
-            lamp.Margin = new System.Windows.Thickness(2);
+            lamp.Margin = new Thickness(2);
             lamp.Stroke = Brushes.Gray;
             Content = lamp;
             Paint();
