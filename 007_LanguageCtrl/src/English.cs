@@ -105,6 +105,7 @@ namespace LanguageCtrl
             lp.Add("03", "11FF", "None");
 
             // Wizard: buttons and page texts
+            lp.Add("06", "0101", "Finish");
             lp.Add("06", "0102", "Cancel");
             lp.Add("06", "0103", "Next >");
             lp.Add("06", "0104", "< Back");
@@ -115,6 +116,13 @@ namespace LanguageCtrl
             lp.Add("06", "02020203", "Stereo subwoofer");
             lp.Add("06", "020301", "Play the test track on the head unit at the highest volume without distortion, then press Next.");
             lp.Add("06", "020601", "Choose the speaker connected to each output of the unit.");
+            lp.Add("06", "020602", "Bridged");
+            lp.Add("06", "020611", "Choose at least one speaker.");
+            lp.Add("06", "020612", "A speaker is chosen twice.");
+            lp.Add("06", "020613", "A left or right speaker has no partner on the other side (both must be bridged alike).");
+            lp.Add("06", "020614", "Not enough amplifier outputs: a bridged speaker takes a pair (1+2, 3+4, 5+6, 7+8).");
+            lp.Add("06", "020615", "Two speakers are connected to the same output.");
+            lp.Add("06", "020701", "Choose the amplifier output each speaker is connected to. A bridged speaker takes two outputs.");
 
             // Dialogs: firmware update progress, options, input configuration, bass boost
             lp.Add("07", "0201", "Writing the firmware to memory...");

@@ -105,6 +105,7 @@ namespace LanguageCtrl
             lp.Add("03", "11FF", "Keiner");
 
             // Wizard: buttons and page texts
+            lp.Add("06", "0101", "Fertig");
             lp.Add("06", "0102", "Abbrechen");
             lp.Add("06", "0103", "Weiter >");
             lp.Add("06", "0104", "< Zurück");
@@ -115,6 +116,13 @@ namespace LanguageCtrl
             lp.Add("06", "02020203", "Stereo-Subwoofer");
             lp.Add("06", "020301", "Spielen Sie den Testtitel am Autoradio mit der höchsten unverzerrten Lautstärke ab und drücken Sie dann Weiter.");
             lp.Add("06", "020601", "Wählen Sie den Lautsprecher, der an jedem Ausgang des Geräts angeschlossen ist.");
+            lp.Add("06", "020602", "Gebrückt");
+            lp.Add("06", "020611", "Wählen Sie mindestens einen Lautsprecher.");
+            lp.Add("06", "020612", "Ein Lautsprecher ist doppelt gewählt.");
+            lp.Add("06", "020613", "Einem linken oder rechten Lautsprecher fehlt sein Partner auf der anderen Seite (beide müssen gleich gebrückt sein).");
+            lp.Add("06", "020614", "Zu wenige Verstärkerausgänge: ein gebrückter Lautsprecher belegt ein Paar (1+2, 3+4, 5+6, 7+8).");
+            lp.Add("06", "020615", "Zwei Lautsprecher sind am selben Ausgang angeschlossen.");
+            lp.Add("06", "020701", "Wählen Sie den Verstärkerausgang, an dem jeder Lautsprecher angeschlossen ist. Ein gebrückter Lautsprecher belegt zwei Ausgänge.");
 
             // Dialogs: firmware update progress, options, input configuration, bass boost
             lp.Add("07", "0201", "Firmware wird in den Speicher geschrieben...");

@@ -105,6 +105,7 @@ namespace LanguageCtrl
             lp.Add("03", "11FF", "Nessuno");
 
             // Wizard: buttons and page texts
+            lp.Add("06", "0101", "Fine");
             lp.Add("06", "0102", "Annulla");
             lp.Add("06", "0103", "Avanti >");
             lp.Add("06", "0104", "< Indietro");
@@ -115,6 +116,13 @@ namespace LanguageCtrl
             lp.Add("06", "02020203", "Subwoofer stereo");
             lp.Add("06", "020301", "Riproduci la traccia di prova sull'autoradio al volume massimo senza distorsione, poi premi Avanti.");
             lp.Add("06", "020601", "Scegli l'altoparlante collegato a ogni uscita del dispositivo.");
+            lp.Add("06", "020602", "A ponte");
+            lp.Add("06", "020611", "Scegli almeno un altoparlante.");
+            lp.Add("06", "020612", "Un altoparlante è scelto due volte.");
+            lp.Add("06", "020613", "Un altoparlante sinistro o destro non ha il suo compagno dall'altro lato (entrambi devono essere a ponte allo stesso modo).");
+            lp.Add("06", "020614", "Uscite dell'amplificatore insufficienti: un altoparlante a ponte occupa una coppia (1+2, 3+4, 5+6, 7+8).");
+            lp.Add("06", "020615", "Due altoparlanti sono collegati alla stessa uscita.");
+            lp.Add("06", "020701", "Scegli l'uscita dell'amplificatore a cui è collegato ogni altoparlante. Un altoparlante a ponte occupa due uscite.");
 
             // Dialogs: firmware update progress, options, input configuration, bass boost
             lp.Add("07", "0201", "Scrittura del firmware in memoria...");

@@ -118,6 +118,7 @@ namespace LanguageCtrl
             lp.Add("03", "11FF", "Nenhum");
 
             // Wizard: buttons and page texts
+            lp.Add("06", "0101", "Concluir");
             lp.Add("06", "0102", "Cancelar");
             lp.Add("06", "0103", "Avançar >");
             lp.Add("06", "0104", "< Voltar");
@@ -128,6 +129,13 @@ namespace LanguageCtrl
             lp.Add("06", "02020203", "Subwoofer estéreo");
             lp.Add("06", "020301", br ? "Reproduza a faixa de teste no rádio no volume máximo sem distorção e depois clique em Avançar." : "Reproduza a faixa de teste no autorrádio no volume máximo sem distorção e depois clique em Avançar.");
             lp.Add("06", "020601", br ? "Escolha o alto-falante conectado a cada saída do dispositivo." : "Escolha o altifalante ligado a cada saída do dispositivo.");
+            lp.Add("06", "020602", "Em ponte");
+            lp.Add("06", "020611", br ? "Escolha pelo menos um alto-falante." : "Escolha pelo menos um altifalante.");
+            lp.Add("06", "020612", br ? "Um alto-falante foi escolhido duas vezes." : "Um altifalante foi escolhido duas vezes.");
+            lp.Add("06", "020613", br ? "Um alto-falante esquerdo ou direito não tem o seu par do outro lado (ambos devem estar em ponte da mesma forma)." : "Um altifalante esquerdo ou direito não tem o seu par do outro lado (ambos devem estar em ponte da mesma forma).");
+            lp.Add("06", "020614", br ? "Saídas do amplificador insuficientes: um alto-falante em ponte ocupa um par (1+2, 3+4, 5+6, 7+8)." : "Saídas do amplificador insuficientes: um altifalante em ponte ocupa um par (1+2, 3+4, 5+6, 7+8).");
+            lp.Add("06", "020615", br ? "Dois alto-falantes estão conectados à mesma saída." : "Dois altifalantes estão ligados à mesma saída.");
+            lp.Add("06", "020701", br ? "Escolha a saída do amplificador a que cada alto-falante está conectado. Um alto-falante em ponte ocupa duas saídas." : "Escolha a saída do amplificador a que cada altifalante está ligado. Um altifalante em ponte ocupa duas saídas.");
 
             // Dialogs: firmware update progress, options, input configuration, bass boost
             lp.Add("07", "0201", br ? "Gravando o firmware na memória..." : "A gravar o firmware na memória...");
