@@ -17,8 +17,9 @@ namespace welnoRix
 
         /// <summary>
         /// Asks the site whether a newer program or firmware exists for these versions (it answers
-        /// "1" when one does). 0: a newer version exists (the caller tells the user); 1: the
-        /// versions are current; -1: the site could not be reached.
+        /// "1" when one does) and then offers it by opening its download page. 1: a newer version
+        /// exists and its page was opened; 0: no update is available; -1: the site could not be
+        /// reached.
         /// </summary>
         public static int CheckUpdate(string productId, string appVersion, string fwVersion)
         {
@@ -26,8 +27,12 @@ namespace welnoRix
             {
                 using (System.Net.WebClient client = new System.Net.WebClient())
                 {
-                    return (client.DownloadString(Url("update", "product", productId, "app", appVersion, "fw", fwVersion)).Trim() == "1") ? 0 : 1;
+                    if (client.DownloadString(Url("update", "product", productId, "app", appVersion, "fw", fwVersion)).Trim() != "1")
+                    {
+                        return 0;
+                    }
                 }
+                return (Open("download", "product", productId, "app", appVersion, "fw", fwVersion) == 0) ? 1 : -1;
             }
             catch (Exception)
             {

@@ -133,6 +133,12 @@ namespace LanguageCtrl
             lp.Add("07", "0401", "Language:");
             lp.Add("07", "0402", "Get language pack");
             lp.Add("07", "070101", "Turn on by speaker signal (ART)");
+            lp.Add("07", "070102", "Turn-on delay:");
+            lp.Add("07", "070103", "Turn-off delay:");
+            lp.Add("07", "070104", "Select the master input automatically");
+            lp.Add("07", "070105", "Master selection level:");
+            lp.Add("07", "070106", "Master selection return delay:");
+            lp.Add("07", "070107", "Preferred memory of each input");
             lp.Add("07", "0801", "Bass boost");
             lp.Add("07", "080101", "Subwoofers");
             lp.Add("07", "080102", "Woofers");
@@ -149,6 +155,7 @@ namespace LanguageCtrl
             lp.Add("08", "0204", "Standard mode resets the crossover of every output in all memories. Continue?");
             lp.Add("08", "0205", "The current setup will be stored permanently in the device. Continue?");
             lp.Add("08", "0206", "All settings of the device will return to the factory defaults. Continue?");
+            lp.Add("08", "0207", "The setup differs from the one stored in the device. Exit anyway?");
             lp.Add("08", "0208", "The file cannot be read.");
             lp.Add("08", "0209", "All settings of the current memory will be reset. Continue?");
             lp.Add("08", "0214", "The device firmware is older than this program requires. The program will close.");

@@ -133,6 +133,12 @@ namespace LanguageCtrl
             lp.Add("07", "0401", "Sprache:");
             lp.Add("07", "0402", "Sprachpaket holen");
             lp.Add("07", "070101", "Einschalten über Lautsprechersignal (ART)");
+            lp.Add("07", "070102", "Einschaltverzögerung:");
+            lp.Add("07", "070103", "Ausschaltverzögerung:");
+            lp.Add("07", "070104", "Master-Eingang automatisch wählen");
+            lp.Add("07", "070105", "Pegel der Master-Wahl:");
+            lp.Add("07", "070106", "Rückkehrverzögerung der Master-Wahl:");
+            lp.Add("07", "070107", "Bevorzugter Speicher je Eingang");
             lp.Add("07", "0801", "Bass Boost");
             lp.Add("07", "080101", "Subwoofer");
             lp.Add("07", "080102", "Tieftöner");
@@ -149,6 +155,7 @@ namespace LanguageCtrl
             lp.Add("08", "0204", "Der Standardmodus setzt die Frequenzweiche jedes Ausgangs in allen Speichern zurück. Fortfahren?");
             lp.Add("08", "0205", "Das aktuelle Setup wird dauerhaft im Gerät gespeichert. Fortfahren?");
             lp.Add("08", "0206", "Alle Einstellungen des Geräts werden auf die Werkseinstellungen zurückgesetzt. Fortfahren?");
+            lp.Add("08", "0207", "Die Einstellung weicht von der im Gerät gespeicherten ab. Trotzdem beenden?");
             lp.Add("08", "0208", "Die Datei kann nicht gelesen werden.");
             lp.Add("08", "0209", "Alle Einstellungen des aktuellen Speichers werden zurückgesetzt. Fortfahren?");
             lp.Add("08", "0214", "Die Firmware des Geräts ist älter, als dieses Programm verlangt. Das Programm wird beendet.");

@@ -133,6 +133,12 @@ namespace LanguageCtrl
             lp.Add("07", "0401", "Lingua:");
             lp.Add("07", "0402", "Scarica pacchetto lingua");
             lp.Add("07", "070101", "Accensione da segnale altoparlanti (ART)");
+            lp.Add("07", "070102", "Ritardo di accensione:");
+            lp.Add("07", "070103", "Ritardo di spegnimento:");
+            lp.Add("07", "070104", "Selezione automatica dell'ingresso master");
+            lp.Add("07", "070105", "Livello di selezione master:");
+            lp.Add("07", "070106", "Ritardo di ritorno della selezione master:");
+            lp.Add("07", "070107", "Memoria preferita di ogni ingresso");
             lp.Add("07", "0801", "Bass boost");
             lp.Add("07", "080101", "Subwoofer");
             lp.Add("07", "080102", "Woofer");
@@ -149,6 +155,7 @@ namespace LanguageCtrl
             lp.Add("08", "0204", "La modalità standard azzera il crossover di ogni uscita in tutte le memorie. Continuare?");
             lp.Add("08", "0205", "Il setup corrente sarà memorizzato in modo permanente nel dispositivo. Continuare?");
             lp.Add("08", "0206", "Tutte le impostazioni del dispositivo torneranno ai valori di fabbrica. Continuare?");
+            lp.Add("08", "0207", "La configurazione è diversa da quella memorizzata nel dispositivo. Uscire comunque?");
             lp.Add("08", "0208", "Impossibile leggere il file.");
             lp.Add("08", "0209", "Tutte le impostazioni della memoria corrente saranno azzerate. Continuare?");
             lp.Add("08", "0214", "Il firmware del dispositivo è più vecchio di quanto richiede il programma. Il programma verrà chiuso.");

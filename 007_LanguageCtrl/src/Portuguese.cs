@@ -146,6 +146,12 @@ namespace LanguageCtrl
             lp.Add("07", "0401", "Idioma:");
             lp.Add("07", "0402", br ? "Baixar pacote de idioma" : "Transferir pacote de idioma");
             lp.Add("07", "070101", br ? "Ligar pelo sinal dos alto-falantes (ART)" : "Ligar pelo sinal dos altifalantes (ART)");
+            lp.Add("07", "070102", "Atraso ao ligar:");
+            lp.Add("07", "070103", "Atraso ao desligar:");
+            lp.Add("07", "070104", "Selecionar a entrada master automaticamente");
+            lp.Add("07", "070105", "Nível da seleção master:");
+            lp.Add("07", "070106", "Atraso de retorno da seleção master:");
+            lp.Add("07", "070107", "Memória preferida de cada entrada");
             lp.Add("07", "0801", "Bass boost");
             lp.Add("07", "080101", "Subwoofers");
             lp.Add("07", "080102", "Woofers");
@@ -162,6 +168,7 @@ namespace LanguageCtrl
             lp.Add("08", "0204", br ? "O modo padrão redefine o crossover de cada saída em todas as memórias. Continuar?" : "O modo padrão repõe o crossover de cada saída em todas as memórias. Continuar?");
             lp.Add("08", "0205", "A configuração atual será gravada permanentemente no dispositivo. Continuar?");
             lp.Add("08", "0206", br ? "Todas as configurações do dispositivo voltarão aos padrões de fábrica. Continuar?" : "Todas as definições do dispositivo voltarão às predefinições de fábrica. Continuar?");
+            lp.Add("08", "0207", br ? "A configuração difere da armazenada no dispositivo. Sair mesmo assim?" : "A configuração difere da guardada no dispositivo. Sair mesmo assim?");
             lp.Add("08", "0208", br ? "Não é possível ler o arquivo." : "Não é possível ler o ficheiro.");
             lp.Add("08", "0209", br ? "Todas as configurações da memória atual serão redefinidas. Continuar?" : "Todas as definições da memória atual serão repostas. Continuar?");
             lp.Add("08", "0214", "O firmware do dispositivo é mais antigo do que este programa exige. O programa será fechado.");

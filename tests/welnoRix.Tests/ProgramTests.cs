@@ -51,7 +51,7 @@ namespace welnoRix.Tests
             WebClient.Address = "";
             Assert.NotEqual(0, WebClient.OpenHelp("YOUR_PRODUCT_ID", "en", "0000000000000101"));
             Assert.NotEqual(0, WebClient.GetSetupFiles("YOUR_PRODUCT_CODE", ""));
-            // no answer is a connection error, not "a newer version exists" (0)
+            // no answer is a connection error, not "no update is available" (0)
             Assert.Equal(-1, WebClient.CheckUpdate("YOUR_PRODUCT_ID", "1.0.0.0", ""));
             WebClient.Address = "http://127.0.0.1:9";
             Assert.Equal(-1, WebClient.CheckUpdate("YOUR_PRODUCT_ID", "1.0.0.0", ""));
