@@ -189,6 +189,10 @@ namespace LanguageCtrl
             lp.Add("99", "9907", "读取");
             lp.Add("99", "9908", "写入");
 
+            // Equalizer panel
+            lp.Add("09", "0901", "旁路");
+            lp.Add("09", "0902", "左右联动");
+
             return lp;
         }
     }

@@ -189,6 +189,10 @@ namespace LanguageCtrl
             lp.Add("99", "9907", "Ανάγνωση");
             lp.Add("99", "9908", "Εγγραφή");
 
+            // Equalizer panel
+            lp.Add("09", "0901", "Παράκαμψη");
+            lp.Add("09", "0902", "Σύνδεση Α/Δ");
+
             return lp;
         }
     }

@@ -189,6 +189,10 @@ namespace LanguageCtrl
             lp.Add("99", "9907", "Leggi");
             lp.Add("99", "9908", "Scrivi");
 
+            // Equalizer panel
+            lp.Add("09", "0901", "Bypass");
+            lp.Add("09", "0902", "Link S/D");
+
             return lp;
         }
     }

@@ -202,6 +202,10 @@ namespace LanguageCtrl
             lp.Add("99", "9907", "Ler");
             lp.Add("99", "9908", br ? "Gravar" : "Escrever");
 
+            // Equalizer panel
+            lp.Add("09", "0901", "Bypass");
+            lp.Add("09", "0902", "Link E/D");
+
             return lp;
         }
     }

@@ -189,6 +189,10 @@ namespace LanguageCtrl
             lp.Add("99", "9907", "Прочитать");
             lp.Add("99", "9908", "Записать");
 
+            // Equalizer panel
+            lp.Add("09", "0901", "Обход");
+            lp.Add("09", "0902", "Связь Л/П");
+
             return lp;
         }
     }
