@@ -193,6 +193,18 @@ namespace LanguageCtrl
             lp.Add("09", "0901", "Bypass");
             lp.Add("09", "0902", "Link L/R");
 
+            // Crossover and delay panel
+            lp.Add("05", "0501", "Crossover");
+            lp.Add("05", "0502", "Full range");
+            lp.Add("05", "0503", "Low pass");
+            lp.Add("05", "0504", "High pass");
+            lp.Add("05", "0505", "Band pass");
+            lp.Add("05", "0506", "Phase");
+            lp.Add("05", "0507", "Delay");
+            lp.Add("05", "0508", "Distance");
+            lp.Add("05", "0509", "Relative delay");
+            lp.Add("05", "0510", "Fine delay");
+
             return lp;
         }
     }

@@ -193,6 +193,18 @@ namespace LanguageCtrl
             lp.Add("09", "0901", "Bypass");
             lp.Add("09", "0902", "Link L/R");
 
+            // Crossover and delay panel
+            lp.Add("05", "0501", "Frequenzweiche");
+            lp.Add("05", "0502", "Vollbereich");
+            lp.Add("05", "0503", "Tiefpass");
+            lp.Add("05", "0504", "Hochpass");
+            lp.Add("05", "0505", "Bandpass");
+            lp.Add("05", "0506", "Phase");
+            lp.Add("05", "0507", "Verzögerung");
+            lp.Add("05", "0508", "Abstand");
+            lp.Add("05", "0509", "Relative Verzögerung");
+            lp.Add("05", "0510", "Feinverzögerung");
+
             return lp;
         }
     }

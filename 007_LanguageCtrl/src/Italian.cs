@@ -193,6 +193,18 @@ namespace LanguageCtrl
             lp.Add("09", "0901", "Bypass");
             lp.Add("09", "0902", "Link S/D");
 
+            // Crossover and delay panel
+            lp.Add("05", "0501", "Crossover");
+            lp.Add("05", "0502", "Gamma intera");
+            lp.Add("05", "0503", "Passa basso");
+            lp.Add("05", "0504", "Passa alto");
+            lp.Add("05", "0505", "Passa banda");
+            lp.Add("05", "0506", "Fase");
+            lp.Add("05", "0507", "Ritardo");
+            lp.Add("05", "0508", "Distanza");
+            lp.Add("05", "0509", "Ritardo relativo");
+            lp.Add("05", "0510", "Ritardo fine");
+
             return lp;
         }
     }

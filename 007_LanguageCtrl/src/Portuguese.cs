@@ -206,6 +206,18 @@ namespace LanguageCtrl
             lp.Add("09", "0901", "Bypass");
             lp.Add("09", "0902", "Link E/D");
 
+            // Crossover and delay panel
+            lp.Add("05", "0501", "Crossover");
+            lp.Add("05", "0502", br ? "Faixa completa" : "Gama completa");
+            lp.Add("05", "0503", br ? "Passa-baixas" : "Passa-baixo");
+            lp.Add("05", "0504", br ? "Passa-altas" : "Passa-alto");
+            lp.Add("05", "0505", br ? "Passa-faixa" : "Passa-banda");
+            lp.Add("05", "0506", "Fase");
+            lp.Add("05", "0507", "Atraso");
+            lp.Add("05", "0508", "Distância");
+            lp.Add("05", "0509", "Atraso relativo");
+            lp.Add("05", "0510", "Atraso fino");
+
             return lp;
         }
     }
