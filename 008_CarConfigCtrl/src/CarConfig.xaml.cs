@@ -32,9 +32,8 @@ namespace CarConfigCtrl
         const double ENTER_HELP_OPACITY = 0.3;
         const double LEAVE_HELP_OPACITY = 0.1;
 
-        // The channel list's colours: gold for the current channel, grey for one added with Ctrl
+        // The channel list's colour of the current channel
         static readonly Brush SELECTED_CHANNEL_BRUSH = new SolidColorBrush(Color.FromRgb(255, 192, 0));
-        static readonly Brush MULTI_SELECTION_BRUSH = new SolidColorBrush(Color.FromRgb(192, 192, 192));
 
         /// <summary>
         /// The mark of each output, by physical index; null where none is drawn.
@@ -121,9 +120,8 @@ namespace CarConfigCtrl
         }
 
         /// <summary>
-        /// channel is the physical output. A single selection highlights it alone; a multiple one
-        /// toggles it in or out (not the current channel), as the channel list does. The event is
-        /// raised only when eventraised.
+        /// channel is the physical output; it is highlighted alone (the main window passes no
+        /// multiple selection). The event is raised only when eventraised.
         /// </summary>
         public void SelectChannel(int channel, bool multiple, bool eventraised)
         {
@@ -134,14 +132,7 @@ namespace CarConfigCtrl
                     continue;
                 }
 
-                if (!multiple)
-                {
-                    marks[i].Fill = (i == channel) ? SELECTED_CHANNEL_BRUSH : Brushes.White;
-                }
-                else if ((i == channel) && (marks[i].Fill != SELECTED_CHANNEL_BRUSH))
-                {
-                    marks[i].Fill = (marks[i].Fill == MULTI_SELECTION_BRUSH) ? Brushes.White : MULTI_SELECTION_BRUSH;
-                }
+                marks[i].Fill = (i == channel) ? SELECTED_CHANNEL_BRUSH : Brushes.White;
             }
 
             if ((SelectionChanged != null) && eventraised)

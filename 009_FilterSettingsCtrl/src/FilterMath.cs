@@ -54,7 +54,7 @@ namespace FilterSettingsCtrl
     /// <summary>
     /// The reference crossover of one output, from its channel type: a tweeter is high-passed at
     /// 3150 Hz, a midrange band-passed 400-3150 Hz, a mid-high high-passed at 400 Hz, a woofer
-    /// high-passed at 63 Hz (subType 1: nothing or a tweeter above it) or band-passed 63-400 Hz
+    /// low-passed at 3150 Hz (subType 1: nothing or a tweeter above it) or band-passed 63-400 Hz
     /// (subType 0: under a midrange), a subwoofer low-passed at 80 Hz and a full-range output left
     /// full range; all 24 dB/oct. LpFc and HpFc are indexes of FilterSettings.filter_frequencies,
     /// -1 for a direction not in use.
@@ -106,8 +106,15 @@ namespace FilterSettingsCtrl
                         HpFc = FC_400;
                         break;
                     case LOUDSPEAKER_BANDWIDTH.LB_WF:
-                        HpFc = FC_63;
-                        LpFc = (subType == 1) ? -1 : FC_400;
+                        if (subType == 1)
+                        {
+                            LpFc = FC_3150;
+                        }
+                        else
+                        {
+                            HpFc = FC_63;
+                            LpFc = FC_400;
+                        }
                         break;
                 }
             }

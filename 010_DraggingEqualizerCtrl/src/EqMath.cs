@@ -103,11 +103,12 @@ namespace DraggingEqualizerCtrl
 
         /// <summary>
         /// Level in dB of a low pass at r = f / fc (a high pass at r = fc / f) of the given order:
-        /// Butterworth |H|^2 = 1 / (1 + r^2n), Linkwitz-Riley |H| = 1 / (1 + r^n).
+        /// Butterworth |H|^2 = 1 / (1 + r^2n), Linkwitz-Riley |H| = 1 / (1 + r^n). Linkwitz-Riley
+        /// of an odd order is drawn as the Butterworth the unit runs for it.
         /// </summary>
         private static double PassDb(double r, int order, int model)
         {
-            if (model == (int)FILTERMODELS.BUTTERWORTH)
+            if ((model == (int)FILTERMODELS.BUTTERWORTH) || (order % 2 == 1))
             {
                 return -10.0 * Math.Log10(1.0 + Math.Pow(r, 2 * order));
             }

@@ -60,8 +60,8 @@ namespace welnoRix.Tests
             Assert.Equal(tw.HpFc, md.LpFc);
             Assert.Equal((int)FILTERTYPES.BAND_PASS, wf3.FilterType);
             Assert.Equal(md.HpFc, wf3.LpFc);
-            Assert.Equal((int)FILTERTYPES.HIGH_PASS, wf2.FilterType);
-            Assert.Equal(wf3.HpFc, wf2.HpFc);
+            Assert.Equal((int)FILTERTYPES.LOW_PASS, wf2.FilterType);
+            Assert.Equal(tw.HpFc, wf2.LpFc);
             Assert.Equal((int)FILTERTYPES.LOW_PASS, sb.FilterType);
             Assert.Equal(80, FilterSettings.filter_frequencies[sb.LpFc]);
             Assert.Equal((int)FILTERMODELS.LINKWITZ, sb.FilterModel);
