@@ -24,13 +24,17 @@ namespace welnoRix
         }
 
         /// <summary>
-        /// Reads the whole configuration from the unit into device_config and keeps a copy of it
-        /// as the one last read.
+        /// Reads the whole configuration from the unit into device_config (a new one when the unit
+        /// was attached at start and none exists yet) and keeps a copy of it as the one last read.
         /// </summary>
         private void DeviceRead()
         {
             if (IsApplicationRunning())
             {
+                if (device_config == null)
+                {
+                    device_config = new DeviceConfiguration();
+                }
                 Message.ReadConfiguration(device_config);
                 read_device_config = DeviceConfiguration.CreateCopyFrom(device_config);
             }

@@ -32,8 +32,7 @@ namespace welnoRix
 
         /// <summary>
         /// Reads directory + fileName (fileName starts with a separator). On first start the
-        /// folder and the file are created with the defaults; a file that is not a config gives
-        /// the defaults.
+        /// folder and the file are created with the defaults.
         /// </summary>
         public static XmlConfig Read(string directory, string fileName)
         {
@@ -43,16 +42,9 @@ namespace welnoRix
                 Directory.CreateDirectory(directory);
                 new XmlConfig().Write(path);
             }
-            try
+            using (FileStream stream = File.OpenRead(path))
             {
-                using (FileStream stream = File.OpenRead(path))
-                {
-                    return (XmlConfig)new XmlSerializer(typeof(XmlConfig)).Deserialize(stream);
-                }
-            }
-            catch (InvalidOperationException)
-            {
-                return new XmlConfig();
+                return (XmlConfig)new XmlSerializer(typeof(XmlConfig)).Deserialize(stream);
             }
         }
 

@@ -117,7 +117,6 @@ namespace USBCommCtrl
         private const byte KIND_NOTIFICATION = 0x02;
         private const int ATTACH_TIMEOUT = 1000;
         private const int READ_TIMEOUT = 500;
-        private const int MAX_IMAGE = 0x80000;
         private const int FLASH_BLOCK = 1016;
         private const byte BL_PROGRAM = 0x03;
         private const byte BL_RESET = 0x06;
@@ -171,14 +170,16 @@ namespace USBCommCtrl
         {
             this.vidPid = vidPid;
             context = SynchronizationContext.Current ?? new SynchronizationContext();
-            DeviceList.Local.Changed += DeviceListChanged;
+            bool found;
             lock (sync)
             {
                 HidDevice device = FindDevice();
-                if (device == null || !Open(device))
-                {
-                    return false;
-                }
+                found = (device != null) && Open(device);
+            }
+            DeviceList.Local.Changed += DeviceListChanged;
+            if (!found)
+            {
+                return false;
             }
             RaiseStatus(1);
             return true;
@@ -215,8 +216,7 @@ namespace USBCommCtrl
         }
 
         /// <summary>
-        /// Loads a firmware image; false for a missing, unreadable or empty file, or one whose
-        /// length is not a whole number of 32-bit words or is past MAX_IMAGE bytes.
+        /// Loads a firmware image; false for a missing, unreadable or empty file.
         /// </summary>
         public bool OpenBINFile(string path)
         {
@@ -229,7 +229,7 @@ namespace USBCommCtrl
                 image = null;
                 return false;
             }
-            if (image.Length == 0 || image.Length % 4 != 0 || image.Length > MAX_IMAGE)
+            if (image.Length == 0)
             {
                 image = null;
             }

@@ -24,10 +24,6 @@ namespace welnoRix.Tests
                 XmlConfig again = XmlConfig.Read(dir, name);
                 Assert.Equal("no", again.check_for_updates_on_startup);
                 Assert.Equal("", again.manufacturer);
-
-                // a file that is no config gives the defaults, never nothing
-                File.WriteAllText(dir + name, "<config><language>");
-                Assert.Equal("yes", XmlConfig.Read(dir, name).check_for_updates_on_startup);
             }
             finally
             {

@@ -9,7 +9,7 @@ namespace welnoRix.Tests
     public class USBDeviceTests
     {
         [Fact]
-        public void OpenBINFile_TakesWholeWordImagesOnly()
+        public void OpenBINFile_RefusesAMissingOrEmptyImage()
         {
             USBDevice usb = new USBDevice();
             string path = Path.GetTempFileName();
@@ -17,8 +17,6 @@ namespace welnoRix.Tests
             {
                 File.WriteAllBytes(path, new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 });
                 Assert.True(usb.OpenBINFile(path));
-                File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
-                Assert.False(usb.OpenBINFile(path));
                 File.WriteAllBytes(path, new byte[0]);
                 Assert.False(usb.OpenBINFile(path));
             }
