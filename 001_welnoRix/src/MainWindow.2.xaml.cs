@@ -699,8 +699,7 @@ namespace welnoRix
 
         /// <summary>
         /// Redraws the selected channel's filter together with up to three other channels marked
-        /// with selection value 2. The channels marked 2 are read by list position, while the main
-        /// channel is mapped through GetPhysicalIndex.
+        /// with selection value 2. The list rows are mapped to outputs through GetPhysicalIndex.
         /// </summary>
         public void RefreshSelectionGraphics()
         {
@@ -710,12 +709,13 @@ namespace welnoRix
             object[] selecet_eqs = new object[3];
             int selected_index = 0;
 
-            for (int i = 0; i < ChannelsListItem.ChannelSelection.Length; ++i)
+            for (int row = 0; row < ChannelsListItem.ChannelSelection.Length; ++row)
             {
                 // Only three slots exist, so a fourth channel marked 2 would go past the end of
                 // the arrays and throw. Unused slots stay null and are drawn as absent.
-                if (ChannelsListItem.ChannelSelection[i] == 2)
+                if (ChannelsListItem.ChannelSelection[row] == 2)
                 {
+                    int i = device_config.DeviceIO.GetPhysicalIndex(row);
                     selected_filters[selected_index] = new FilterParams();
                     selected_filters[selected_index].FilterType = device_config.ChannelXo[device_config.Preset, i].FilterType;
                     selected_filters[selected_index].FilterModel = device_config.ChannelXo[device_config.Preset, i].FilterModel;

@@ -37,8 +37,8 @@ namespace welnoRix
                         int sub_type = 0;
                         int ii;
                         // sub_type is 1 only for channel types 44, 52, 76 or 84 that either have
-                        // no higher-band partner (index -1) or whose partner is of type 43. Every
-                        // other channel gets the reference settings for sub_type 0.
+                        // no higher-band partner (index -1) or whose partner is a tweeter (43, 51,
+                        // 75 or 83). Every other channel gets the reference settings for sub_type 0.
                         if (device_config.DeviceIO.OutChannels[i].ChannelType == 44 || device_config.DeviceIO.OutChannels[i].ChannelType == 52 || device_config.DeviceIO.OutChannels[i].ChannelType == 76 || device_config.DeviceIO.OutChannels[i].ChannelType == 84)
                         {
                             ii = device_config.DeviceIO.OutChannels[i].HigherBandChannelIndex;
@@ -46,7 +46,7 @@ namespace welnoRix
                             {
                                 sub_type = 1;
                             }
-                            else if (device_config.DeviceIO.OutChannels[ii].ChannelType == 43)
+                            else if (device_config.DeviceIO.OutChannels[ii].ChannelType == 43 || device_config.DeviceIO.OutChannels[ii].ChannelType == 51 || device_config.DeviceIO.OutChannels[ii].ChannelType == 75 || device_config.DeviceIO.OutChannels[ii].ChannelType == 83)
                             {
                                 sub_type = 1;
                             }
@@ -230,6 +230,7 @@ namespace welnoRix
         {
             // The load status text is cleared after every read.
             DeviceRead();
+            Update_GUI(langpack);
             MainStatusBar_LoadItem.Text = string.Empty;
         }
 

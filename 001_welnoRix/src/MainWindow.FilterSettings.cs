@@ -42,10 +42,11 @@ namespace welnoRix
             {
                 var is_fails = -1;
                 int[] delays = new int[ChannelsListItem.ChannelSelection.Length];
-                for(var c = 0; c < ChannelsListItem.ChannelSelection.Length; c++)
+                for(var row = 0; row < ChannelsListItem.ChannelSelection.Length; row++)
                 {
-                    if(ChannelsListItem.ChannelSelection[c] > 0)
+                    if(ChannelsListItem.ChannelSelection[row] > 0)
                     {
+                        var c = device_config.DeviceIO.GetPhysicalIndex(row);
                         delays[c] = device_config.ChannelDl[device_config.Preset, c].RelativeDelay * 4 + (device_config.ChannelDl[device_config.Preset, c].FineDelaySettings + i);
                         if((0 > delays[c] ) || (delays[c] > 720))
                         {
@@ -57,10 +58,11 @@ namespace welnoRix
 
                 if(-1 == is_fails)
                 {
-                    for(var c = 0; c < ChannelsListItem.ChannelSelection.Length; c++)
+                    for(var row = 0; row < ChannelsListItem.ChannelSelection.Length; row++)
                     {
-                        if(ChannelsListItem.ChannelSelection[c] > 0)
+                        if(ChannelsListItem.ChannelSelection[row] > 0)
                         {
+                            var c = device_config.DeviceIO.GetPhysicalIndex(row);
                             device_config.ChannelDl[device_config.Preset, c].FineDelaySettings += i;
 
                             if(device_config.DeviceIO.OutChannels[c].Bridged && (device_config.DeviceIO.OutChannels[c].CanBridge == 1))

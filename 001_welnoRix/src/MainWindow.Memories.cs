@@ -146,7 +146,10 @@ namespace welnoRix
                                 {
                                     isHistogram = 1;
                                 }
-                                else if (device_config.DeviceIO.OutChannels[oppositeChannel].ChannelType == (byte)DEVCH_INDEX.DEVCH_AUX)
+                                else if ((device_config.DeviceIO.OutChannels[oppositeChannel].ChannelType == (byte)DEVCH_INDEX.DEVCH_AUX) ||
+                                         (device_config.DeviceIO.OutChannels[oppositeChannel].ChannelType == 51) ||
+                                         (device_config.DeviceIO.OutChannels[oppositeChannel].ChannelType == 75) ||
+                                         (device_config.DeviceIO.OutChannels[oppositeChannel].ChannelType == 83))
                                 {
                                     isHistogram = 1;
                                 }

@@ -64,6 +64,7 @@ namespace welnoRix
                     }
                     else
                     {
+                        device_config.Source = 0;
                         Message.MsgSource(0);
                         device_config.MasterVolume = (float)Math.Pow(10, -2.25);
                         Message.MsgMasterVolume(device_config.MasterVolume);

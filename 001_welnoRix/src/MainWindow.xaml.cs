@@ -478,7 +478,7 @@ namespace welnoRix
 					{
 
 						ChannelsListItem.SetChannelSelection(o, false);
-						this.OnChannelSelection(device_config.DeviceIO.OutChannels[o].ChannelIndex, 0);
+						this.OnChannelSelection(o, 0);
 						break;
 					}
 				}

@@ -821,6 +821,7 @@ namespace welnoRix
             ok &= ReadFloat(ref dc.MasterVolume, OPCODES.MSG_MASTER_VOLUME);
             ok &= ReadFloat(ref dc.SubwooferVolume, OPCODES.MSG_SUBWOOFER_VOLUME);
             ok &= ReadByte(ref dc.Preset, OPCODES.MSG_PRESET_SWITCH);
+            ok &= ReadByte(ref dc.Source, OPCODES.MSG_SOURCE_SWITCH);
             for (byte ch = 0; ch < dc.Mute.Length; ch++)
             {
                 ok &= ReadByte(ref dc.Mute[ch], OPCODES.MSG_CHANNEL_MUTE, ch);

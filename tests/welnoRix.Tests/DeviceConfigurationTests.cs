@@ -161,7 +161,8 @@ namespace welnoRix.Tests
             Assert.Equal(-3, loaded.ChannelEq[1, 1].Pinpoints[2].Position.Y);
             Assert.Equal(68, loaded.DeviceIO.OutChannels[0].LoudspeakerType);
             Assert.Equal(0, loaded.Mute[3]);
-            Assert.Equal(1, loaded.MasterVolume);
+            Assert.Equal(0, loaded.MasterVolume);
+            Assert.Equal(0, loaded.SubwooferVolume);
             Assert.True(DeviceConfiguration.Equals(dc, loaded));
 
             DeviceConfiguration copy = DeviceConfiguration.CreateCopyFrom(dc);

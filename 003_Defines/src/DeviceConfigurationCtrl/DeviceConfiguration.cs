@@ -67,7 +67,7 @@ namespace DeviceConfigurationCtrl
         /// <summary>
         /// Deep copy made by a serialization round trip, so only what GetObjectData writes is
         /// carried over. Channel, Mute, Solo and EqBypass come back as 0, and MasterVolume and
-        /// SubwooferVolume are not written, so they read back as their default, 1.
+        /// SubwooferVolume are not written, so they read back as 0.
         /// </summary>
         public static DeviceConfiguration CreateCopyFrom(DeviceConfiguration source)
         {
@@ -622,8 +622,6 @@ namespace DeviceConfigurationCtrl
             // Fields that are not serialized are rebuilt with their defaults here, so a loaded
             // file always starts with nothing muted, soloed or bypassed.
             Channel = 0;
-            MasterVolume = 1;
-            SubwooferVolume = 1;
             Mute = new byte[N_MAX_CHANNELS];
             Solo = new byte[N_MAX_CHANNELS];
             EqBypass = new byte[N_MAX_CHANNELS];
