@@ -93,7 +93,7 @@ namespace welnoRix
             StringBuilder url = new StringBuilder(Address.TrimEnd('/') + "/" + page);
             for (int i = 0; i < query.Length; i += 2)
             {
-                url.Append(i == 0 ? "?" : "&").Append(query[i]).Append("=").Append(Uri.EscapeDataString(query[i + 1] ?? ""));
+                url.Append(i == 0 ? "?" : "&").Append(query[i]).Append("=").Append(Uri.EscapeDataString((query[i + 1] != null) ? query[i + 1] : ""));
             }
             return url.ToString();
         }

@@ -40,12 +40,13 @@ namespace welnoRix
         {
             // The file name is the local time as yyMMddHHmmss plus ".dgn", so a save at 14:05:09
             // ends in "…140509.dgn". The ".\\" prefix makes it relative to the current working
-            // directory. Two saves in the same second overwrite each other.
+            // directory. Two saves in the same second overwrite each other. The report is
+            // written encrypted, as GetDiagnostics writes it and Load reads it.
             DateTime now = DateTime.Now;
             string s2 = ".\\" +
                         now.ToString("yy") + now.ToString("MM") + now.ToString("dd") + now.ToString("HH") + now.ToString("mm") + now.ToString("ss") + ".dgn";
 
-            File.WriteAllText(s2, txtReport.Text);
+            File.WriteAllText(s2, Crypto.Encrypt(txtReport.Text));
         }
 
         private void btnLoad_Click(object sender, RoutedEventArgs e)

@@ -30,7 +30,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using Defines;
 using HidSharp;
@@ -169,7 +168,7 @@ namespace USBCommCtrl
         public bool Init(string vidPid, IntPtr hwnd)
         {
             this.vidPid = vidPid;
-            context = SynchronizationContext.Current ?? new SynchronizationContext();
+            context = (SynchronizationContext.Current != null) ? SynchronizationContext.Current : new SynchronizationContext();
             bool found;
             lock (sync)
             {
@@ -312,15 +311,24 @@ namespace USBCommCtrl
                 {
                     return null;
                 }
-                message.AddRange(reports[i].Skip(1 + HEADER).Take(reports[i][4]));
+                for (int j = 1 + HEADER; (j < 1 + HEADER + reports[i][4]) && (j < reports[i].Length); j++)
+                {
+                    message.Add(reports[i][j]);
+                }
             }
             return message.ToArray();
         }
 
         private HidDevice FindDevice()
         {
-            return DeviceList.Local.GetHidDevices().FirstOrDefault(d => string.Equals(
-                string.Format("Vid_{0:x4}&Pid_{1:x4}", d.VendorID, d.ProductID), vidPid, StringComparison.OrdinalIgnoreCase));
+            foreach (HidDevice d in DeviceList.Local.GetHidDevices())
+            {
+                if (string.Equals(string.Format("Vid_{0:x4}&Pid_{1:x4}", d.VendorID, d.ProductID), vidPid, StringComparison.OrdinalIgnoreCase))
+                {
+                    return d;
+                }
+            }
+            return null;
         }
 
         private void DeviceListChanged(object sender, DeviceListChangedEventArgs e)
@@ -374,7 +382,16 @@ namespace USBCommCtrl
 
         private void RaiseStatus(int code)
         {
-            context.Post(o => OnDeviceStatusChanged?.Invoke(this, new DeviceStatusEventArgs(code)), null);
+            context.Post(PostStatus, code);
+        }
+
+        // On the synchronization context of Init: state is the status code.
+        private void PostStatus(object state)
+        {
+            if (OnDeviceStatusChanged != null)
+            {
+                OnDeviceStatusChanged(this, new DeviceStatusEventArgs((int)state));
+            }
         }
 
         private byte[] Request(byte[] message, int timeout)
@@ -447,16 +464,19 @@ namespace USBCommCtrl
                 }
                 if (report[1] == KIND_NOTIFICATION)
                 {
-                    OnNewNotification?.Invoke(this, new NewNotificationEventArgs(message));
+                    if (OnNewNotification != null)
+                    {
+                        OnNewNotification(this, new NewNotificationEventArgs(message));
+                    }
                 }
                 else if (message[0] == pendingOpcode)
                 {
                     answer = message;
                     answerEvent.Set();
                 }
-                else
+                else if (OnMessageReceived != null)
                 {
-                    OnMessageReceived?.Invoke(this, new MessageReceivedEventArgs());
+                    OnMessageReceived(this, new MessageReceivedEventArgs());
                 }
             }
         }

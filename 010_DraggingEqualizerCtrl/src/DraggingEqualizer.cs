@@ -53,8 +53,18 @@ namespace DraggingEqualizerCtrl
             panel.Children.Add(graph);
             Content = panel;
             graph.Changed += Raise;
-            bypass.Click += delegate { Raise(3); };
-            link.Click += delegate { Raise(2); };
+            bypass.Click += bypass_Click;
+            link.Click += link_Click;
+        }
+
+        private void bypass_Click(object sender, RoutedEventArgs e)
+        {
+            Raise(3);
+        }
+
+        private void link_Click(object sender, RoutedEventArgs e)
+        {
+            Raise(2);
         }
 
         private void Raise(int msgtype)
@@ -62,7 +72,10 @@ namespace DraggingEqualizerCtrl
             EqSettingsEventArgs e = new EqSettingsEventArgs(msgtype, graph.Points);
             e.EQBypass = (byte)((bypass.IsChecked == true) ? 1 : 0);
             e.EQLinkLR = (link.Visibility != Visibility.Visible) ? -1 : ((link.IsChecked == true) ? 1 : 0);
-            EqualizerEvent?.Invoke(this, e);
+            if (EqualizerEvent != null)
+            {
+                EqualizerEvent(this, e);
+            }
         }
 
         public void SetLanguage(LanguagePack langpack)

@@ -39,7 +39,12 @@ namespace DraggingEqualizerCtrl
         {
             Background = Brushes.White;
             ClipToBounds = true;
-            SizeChanged += delegate { Redraw(); };
+            SizeChanged += EqGraph_SizeChanged;
+        }
+
+        private void EqGraph_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            Redraw();
         }
 
         private double X(double f)
@@ -150,7 +155,10 @@ namespace DraggingEqualizerCtrl
                 double f = FMin * Math.Pow(FMax / FMin, at.X / ActualWidth);
                 double g = GMax - at.Y / ActualHeight * (GMax - GMin);
                 Move(dragged, Math.Max(DragFMin, Math.Min(DragFMax, f)), Math.Max(DragGMin, Math.Min(DragGMax, g)), Points[dragged].Bandwidth);
-                Changed?.Invoke(0);
+                if (Changed != null)
+                {
+                    Changed(0);
+                }
             }
         }
 
@@ -167,7 +175,10 @@ namespace DraggingEqualizerCtrl
             if (dragged >= 0)
             {
                 dragged = -1;
-                Changed?.Invoke(1);
+                if (Changed != null)
+                {
+                    Changed(1);
+                }
             }
         }
 
@@ -179,7 +190,10 @@ namespace DraggingEqualizerCtrl
                 // One notch: a tenth wider or narrower, 0.1 to 4 octaves
                 double bandwidth = Points[i].Bandwidth * ((e.Delta > 0) ? 1.1 : 1.0 / 1.1);
                 Move(i, Points[i].Position.X, Points[i].Position.Y, Math.Max(0.1, Math.Min(4.0, bandwidth)));
-                Changed?.Invoke(1);
+                if (Changed != null)
+                {
+                    Changed(1);
+                }
             }
         }
     }

@@ -42,7 +42,15 @@ namespace BassBoostCtrl
         public BassBoost()
         {
             Content = graph;
-            graph.Changed += msgtype => EqualizerEvent?.Invoke(this, new EqSettingsEventArgs(msgtype, graph.Points));
+            graph.Changed += graph_Changed;
+        }
+
+        private void graph_Changed(int msgtype)
+        {
+            if (EqualizerEvent != null)
+            {
+                EqualizerEvent(this, new EqSettingsEventArgs(msgtype, graph.Points));
+            }
         }
 
         public void LoadSettings(Pinpoint p)
