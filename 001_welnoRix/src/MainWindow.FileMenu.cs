@@ -37,8 +37,9 @@ namespace welnoRix
             {
                 SetBusyStatus(true, langpack.GetItem("08", "1003"));
 
-                Stream openfileStream = System.IO.File.Open(openFileDialog.FileName, FileMode.Open);
+                Stream openfileStream = System.IO.File.Open(openFileDialog.FileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
+                binaryFormatter.Binder = new DeviceConfigurationBinder();
 
                 DeviceConfiguration dc;
                 bool exception = false;

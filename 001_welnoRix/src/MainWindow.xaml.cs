@@ -506,7 +506,14 @@ namespace welnoRix
 				this.LevelsItem.Screen.DisplayBrush = new SolidColorBrush(Color.FromArgb(255, 122, 193, 66)); // yellow-green
 			}
 			else
+			{
+				this.MainStatusBar_DeeqItem.Visibility = Visibility.Visible;
+				MainStatusBar_DeeqStatus.Visibility = Visibility.Visible;
+				SettingsMenu_DeEqualizerItem.Visibility = Visibility.Visible;
+				SettingsMenu_InputConfigurationItem.Visibility = Visibility.Visible;
+				SettingsMenu_OptionsItem.Visibility = Visibility.Visible;
 				this.LevelsItem.Screen.DisplayBrush = null;
+			}
 		}
 
 		/// <summary>
@@ -605,9 +612,10 @@ namespace welnoRix
 		{
 			if (timer != null)
 			{
-				// The schedule is stopped but the timer is not disposed, so a callback already
-				// queued on the thread pool may still run once after this returns.
+				// The schedule is stopped and the timer disposed; a callback already queued on the
+				// thread pool may still run once after this returns.
 				timer.Change(Timeout.Infinite, Timeout.Infinite);
+				timer.Dispose();
 				timer = null;
 			}
 		}

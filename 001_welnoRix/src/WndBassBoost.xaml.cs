@@ -189,19 +189,23 @@ namespace welnoRix
             // a closed window.
             timer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
             timer.Dispose();
+            timer = null;
             this.DialogResult = true;
             this.Close();
         }
 
         /// <summary>
-        /// Reverts the device to the stored configuration, but only for the active preset. The
-        /// other presets were only ever previewed through this one.
+        /// Reverts the device to the stored configuration for all four presets, as each edit was
+        /// sent for the preset selected at the time.
         /// </summary>
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
-            Message.MsgBb(this.devcon.Preset, this.devcon.ChannelBb[this.devcon.Preset]);
-            // A short pause between the two device messages, presumably so the device can take the
-            // first before the second arrives.
+            for (int i = 0x00; i < 0x04; i++)
+            {
+                Message.MsgBb((byte)i, this.devcon.ChannelBb[i]);
+            }
+            // A short pause before the bass boost message, presumably so the device can take the
+            // presets before it arrives.
             System.Threading.Thread.Sleep(500);
             if (this.devcon.BassBoostStatus == 0x00)
             {
@@ -209,6 +213,7 @@ namespace welnoRix
             }
             timer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
             timer.Dispose();
+            timer = null;
             this.DialogResult = false;
             this.Close();
         }
@@ -376,6 +381,21 @@ namespace welnoRix
             // Unsubscribing with a new delegate still works, because delegate equality compares
             // the target and the method.
             this.usbdev.OnDeviceStatusChanged -= new USBCommCtrl.DeviceStatusEventHandler(this.usbdev_OnDeviceStatusChanged);
+            // OK, Cancel and a lost unit have already stopped the timer. Closed any other way, as
+            // from the title bar, the dialog is cancelled here as Cancel does it.
+            if (timer != null)
+            {
+                timer.Dispose();
+                for (int i = 0x00; i < 0x04; i++)
+                {
+                    Message.MsgBb((byte)i, this.devcon.ChannelBb[i]);
+                }
+                System.Threading.Thread.Sleep(500);
+                if (this.devcon.BassBoostStatus == 0x00)
+                {
+                    Message.MsgBassBoost(0x00);
+                }
+            }
         }
 
         /// <summary>
@@ -388,6 +408,7 @@ namespace welnoRix
             {
                 timer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
                 timer.Dispose();
+                timer = null;
                 this.DialogResult = false;
                 this.Close();
             }

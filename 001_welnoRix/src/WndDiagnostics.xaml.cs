@@ -101,13 +101,21 @@ namespace welnoRix
             try
             {
                 // Hex is accepted with or without a "0x" prefix. Other text throws
-                // FormatException, and more than 8 hex digits throws OverflowException. In either
-                // case the message replaces the report.
+                // FormatException, more than 8 hex digits throws OverflowException, an end below
+                // the start ArgumentOutOfRangeException and a dump with no answer
+                // TimeoutException. In each case the message replaces the report.
                 addrmin = Convert.ToUInt32(Addr1.Text.Replace("0x", string.Empty), 16);
 
                 addrmax = Convert.ToUInt32(Addr2.Text.Replace("0x", string.Empty), 16);
+                if (addrmax < addrmin)
+                {
+                    throw new ArgumentOutOfRangeException("Addr2");
+                }
 
-                Message.MsgFlashDump(addrmin, addrmax, out data);
+                if (!Message.MsgFlashDump(addrmin, addrmax, out data))
+                {
+                    throw new TimeoutException();
+                }
             }
             catch (Exception ex)
             {

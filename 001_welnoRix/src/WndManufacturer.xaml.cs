@@ -119,7 +119,7 @@ namespace welnoRix
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
-            DialogResult = true;
+            DialogResult = false;
             Close();
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Interop;
 using System.Windows.Media;
 using LanguageCtrl;
 
@@ -95,9 +96,9 @@ namespace welnoRix
 
         private void Button1_Click(object sender, RoutedEventArgs e)
         {
-            // DialogResult is set before the handler runs. When the window is shown with
-            // ShowDialog, this already ends the modal loop.
-            DialogResult = true;
+            // With a handler attached the window stays open. Without one, a box shown with
+            // ShowDialog also gets DialogResult true, which ends the modal loop; a box shown with
+            // Show takes no DialogResult and is only closed.
             MessageBoxResult = 1;
             if (Button1Event != null)
             {
@@ -105,13 +106,16 @@ namespace welnoRix
             }
             else
             {
+                if (ComponentDispatcher.IsThreadModal)
+                {
+                    DialogResult = true;
+                }
                 Close();
             }
         }
 
         private void Button2_Click(object sender, RoutedEventArgs e)
         {
-            DialogResult = true;
             MessageBoxResult = 2;
             if (Button2Event != null)
             {
@@ -119,13 +123,16 @@ namespace welnoRix
             }
             else
             {
+                if (ComponentDispatcher.IsThreadModal)
+                {
+                    DialogResult = true;
+                }
                 Close();
             }
         }
 
         private void Button3_Click(object sender, RoutedEventArgs e)
         {
-            DialogResult = true;
             MessageBoxResult = 3;
             if (Button3Event != null)
             {
@@ -133,6 +140,10 @@ namespace welnoRix
             }
             else
             {
+                if (ComponentDispatcher.IsThreadModal)
+                {
+                    DialogResult = true;
+                }
                 Close();
             }
         }

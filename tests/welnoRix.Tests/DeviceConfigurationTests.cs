@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using DeviceConfigurationCtrl;
 using Xunit;
@@ -28,7 +29,7 @@ namespace welnoRix.Tests
             return dc;
         }
 
-        private static byte[] Save(DeviceConfiguration dc)
+        private static byte[] Save(object dc)
         {
             using (MemoryStream stream = new MemoryStream())
             {
@@ -37,11 +38,16 @@ namespace welnoRix.Tests
             }
         }
 
+        /// <summary>
+        /// Reads a setup or memory file as the program's File and Memories menus do.
+        /// </summary>
         private static DeviceConfiguration Load(byte[] file)
         {
             using (MemoryStream stream = new MemoryStream(file))
             {
-                return (DeviceConfiguration)new BinaryFormatter().Deserialize(stream);
+                BinaryFormatter binaryFormatter = new BinaryFormatter();
+                binaryFormatter.Binder = new DeviceConfigurationBinder();
+                return (DeviceConfiguration)binaryFormatter.Deserialize(stream);
             }
         }
 
@@ -170,6 +176,9 @@ namespace welnoRix.Tests
             copy.ChannelDl[0, 0].FineDelaySettings = 3;
             Assert.False(DeviceConfiguration.Equals(dc, copy));
             Assert.Equal(0, dc.ChannelDl[0, 0].FineDelaySettings);
+
+            // A file holding any other object builds nothing.
+            Assert.Throws<SerializationException>(() => Load(Save(new Version(1, 2))));
         }
 
         [Fact]
