@@ -22,7 +22,7 @@ namespace WizardCtrl
 		public const int Npoints=61;
 		
 		double XMinView = 0.0;
-        double XMaxView = Npoints;
+        double XMaxView = Npoints - 1;
 		double YMinView = -20.0; // dB
 		double YMaxView = 20.0; // dB
 
@@ -61,7 +61,7 @@ namespace WizardCtrl
 					pFigure.StartPoint = new System.Windows.Point(XVal, YVal);
 					for (int i = initial + 1; i < final; i++)
 					{
-						// Interior points use i*width/61. The first point is pinned at x=0 and the
+						// Interior points use i*width/60. The first point is pinned at x=0 and the
 						// last at x=ActualWidth.
 						XVal = (i - XMinView) * this.ActualWidth / (XMaxView - XMinView);
 						YVal = this.ActualHeight - (dd[i] - YMinView) * this.ActualHeight / (YMaxView - YMinView);

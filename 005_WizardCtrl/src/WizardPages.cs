@@ -555,6 +555,7 @@ namespace WizardCtrl
             LanguageManager.SetElementStyle((Page as PageOutputConfiguration).TxtBody, lp.GetItem("06", "020601"));
 
             (Page as PageOutputConfiguration).Channels.Init(theWizard.devconf, theWizard.spkconf);
+            (Page as PageOutputConfiguration).Channels.OnConfigurationWarning -= new ChannelSetup.OnConfigurationWarningHandler(Channels_OnConfigurationWarning);
             (Page as PageOutputConfiguration).Channels.OnConfigurationWarning += new ChannelSetup.OnConfigurationWarningHandler(Channels_OnConfigurationWarning);
         }
 
