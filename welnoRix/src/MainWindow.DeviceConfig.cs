@@ -261,7 +261,7 @@ namespace welnoRix
             device_config.DeviceIO.Opt2InEnable = 1;
             device_config.DeviceIO.AuxInEnable = 1;
             device_config.DeviceIO.OutChannels[0].ChannelIndex = 0;
-            device_config.DeviceIO.OutChannels[0].ChannelType = 43;
+            device_config.DeviceIO.OutChannels[0].ChannelType = (byte)CHANNEL_TYPE.CH_FL_TW;
             device_config.DeviceIO.OutChannels[0].LoudspeakerType = 68;
             device_config.DeviceIO.OutChannels[0].Bridged = false;
             device_config.DeviceIO.OutChannels[0].CanBridge = 1;
@@ -277,7 +277,7 @@ namespace welnoRix
             device_config.DeviceIO.OutChannels[0].HigherBandChannelIndex = -1;
 
             device_config.DeviceIO.OutChannels[1].ChannelIndex = 1;
-            device_config.DeviceIO.OutChannels[1].ChannelType = 51;
+            device_config.DeviceIO.OutChannels[1].ChannelType = (byte)CHANNEL_TYPE.CH_FR_TW;
             device_config.DeviceIO.OutChannels[1].LoudspeakerType = 68;
             device_config.DeviceIO.OutChannels[1].Bridged = false;
             device_config.DeviceIO.OutChannels[1].CanBridge = -1;
@@ -290,7 +290,7 @@ namespace welnoRix
             device_config.DeviceIO.OutChannels[1].HigherBandChannelIndex = -1;
 
             device_config.DeviceIO.OutChannels[2].ChannelIndex = 2;
-            device_config.DeviceIO.OutChannels[2].ChannelType = 41;
+            device_config.DeviceIO.OutChannels[2].ChannelType = (byte)CHANNEL_TYPE.CH_FL_MD;
             device_config.DeviceIO.OutChannels[2].LoudspeakerType = 66;
             device_config.DeviceIO.OutChannels[2].Bridged = false;
             device_config.DeviceIO.OutChannels[2].CanBridge = 1;
@@ -303,7 +303,7 @@ namespace welnoRix
             device_config.DeviceIO.OutChannels[2].HigherBandChannelIndex = 0;
 
             device_config.DeviceIO.OutChannels[3].ChannelIndex = 3;
-            device_config.DeviceIO.OutChannels[3].ChannelType = 49;
+            device_config.DeviceIO.OutChannels[3].ChannelType = (byte)CHANNEL_TYPE.CH_FR_MD;
             device_config.DeviceIO.OutChannels[3].LoudspeakerType = 66;
             device_config.DeviceIO.OutChannels[3].Bridged = false;
             device_config.DeviceIO.OutChannels[3].CanBridge = -1;
@@ -316,7 +316,7 @@ namespace welnoRix
             device_config.DeviceIO.OutChannels[3].HigherBandChannelIndex = 1;
 
             device_config.DeviceIO.OutChannels[4].ChannelIndex = 4;
-            device_config.DeviceIO.OutChannels[4].ChannelType = 44;
+            device_config.DeviceIO.OutChannels[4].ChannelType = (byte)CHANNEL_TYPE.CH_FL_WF;
             device_config.DeviceIO.OutChannels[4].LoudspeakerType = 65;
             device_config.DeviceIO.OutChannels[4].Bridged = false;
             device_config.DeviceIO.OutChannels[4].CanBridge = 1;
@@ -329,7 +329,7 @@ namespace welnoRix
             device_config.DeviceIO.OutChannels[4].HigherBandChannelIndex = 2;
 
             device_config.DeviceIO.OutChannels[5].ChannelIndex = 5;
-            device_config.DeviceIO.OutChannels[5].ChannelType = 52;
+            device_config.DeviceIO.OutChannels[5].ChannelType = (byte)CHANNEL_TYPE.CH_FR_WF;
             device_config.DeviceIO.OutChannels[5].LoudspeakerType = 65;
             device_config.DeviceIO.OutChannels[5].Bridged = false;
             device_config.DeviceIO.OutChannels[5].CanBridge = -1;
@@ -342,7 +342,7 @@ namespace welnoRix
             device_config.DeviceIO.OutChannels[5].HigherBandChannelIndex = 3;
 
             device_config.DeviceIO.OutChannels[6].ChannelIndex = 6;
-            device_config.DeviceIO.OutChannels[6].ChannelType = 72;
+            device_config.DeviceIO.OutChannels[6].ChannelType = (byte)CHANNEL_TYPE.CH_RL;
             device_config.DeviceIO.OutChannels[6].LoudspeakerType = 21;
             device_config.DeviceIO.OutChannels[6].Bridged = false;
             device_config.DeviceIO.OutChannels[6].CanBridge = 1;
@@ -355,7 +355,7 @@ namespace welnoRix
             device_config.DeviceIO.OutChannels[6].HigherBandChannelIndex = -1;
 
             device_config.DeviceIO.OutChannels[7].ChannelIndex = 7;
-            device_config.DeviceIO.OutChannels[7].ChannelType = 80;
+            device_config.DeviceIO.OutChannels[7].ChannelType = (byte)CHANNEL_TYPE.CH_RR;
             device_config.DeviceIO.OutChannels[7].LoudspeakerType = 21;
             device_config.DeviceIO.OutChannels[7].Bridged = false;
             device_config.DeviceIO.OutChannels[7].CanBridge = -1;
@@ -368,7 +368,7 @@ namespace welnoRix
             device_config.DeviceIO.OutChannels[7].HigherBandChannelIndex = -1;
 
             device_config.DeviceIO.OutChannels[8].ChannelIndex = 8;
-            device_config.DeviceIO.OutChannels[8].ChannelType = 128;
+            device_config.DeviceIO.OutChannels[8].ChannelType = (byte)CHANNEL_TYPE.CH_SB;
             device_config.DeviceIO.OutChannels[8].LoudspeakerType = 8;
             device_config.DeviceIO.OutChannels[8].Bridged = false;
             device_config.DeviceIO.OutChannels[8].CanBridge = 0;
@@ -382,23 +382,23 @@ namespace welnoRix
 
             // WorkingMode must be set before the equalizer link loop below, because that loop
             // branches on it.
-            device_config.Preset = 0;
-            device_config.Source = 0;
-            device_config.WorkingMode = 0;
+            device_config.Preset = (byte)PRESETS.PRESET_A;
+            device_config.Source = (byte)SOURCES.SOURCE_MASTER;
+            device_config.WorkingMode = (byte)WORKINGMODES.MODE_STANDARD;
 
             for (int l_n_channel_index = 0; l_n_channel_index < 9; ++l_n_channel_index)
             {
                 // Output types that share no bit with 24 take no left/right equalizer link (-1);
                 // the others link to their pair (1) in working mode 0, and stay unlinked (0) in
                 // any other mode. Each of the four presets gets the same value.
-                if ((device_config.DeviceIO.OutChannels[l_n_channel_index].ChannelType & 24) == 0)
+                if ((device_config.DeviceIO.OutChannels[l_n_channel_index].ChannelType & (byte)CHANNEL_MASK_LR.MASK_LR) == 0)
                 {
                     device_config.ChannelEq[0, l_n_channel_index].EQLinkLR = -1;
                     device_config.ChannelEq[1, l_n_channel_index].EQLinkLR = -1;
                     device_config.ChannelEq[2, l_n_channel_index].EQLinkLR = -1;
                     device_config.ChannelEq[3, l_n_channel_index].EQLinkLR = -1;
                 }
-                else if (device_config.WorkingMode == 0)
+                else if (device_config.WorkingMode == (byte)WORKINGMODES.MODE_STANDARD)
                 {
                     device_config.ChannelEq[0, l_n_channel_index].EQLinkLR = 1;
                     device_config.ChannelEq[1, l_n_channel_index].EQLinkLR = 1;
@@ -421,15 +421,15 @@ namespace welnoRix
                 ReferenceFilterSettings m_settings;
 
 
-                // llh stays 0 unless the output is one of the four types listed below and nothing
+                // sub_type stays 0 unless the output is one of the four types listed below and nothing
                 // sits above it, or the output above it is one of the four types in the inner
                 // test. In either case 1 is passed to ReferenceFilterSettings.
-                int llh = 0;
+                int sub_type = 0;
 
-                if (device_config.DeviceIO.OutChannels[i].ChannelType == 44 ||
-                    device_config.DeviceIO.OutChannels[i].ChannelType == 52 ||
-                    device_config.DeviceIO.OutChannels[i].ChannelType == 76 ||
-                    device_config.DeviceIO.OutChannels[i].ChannelType == 84)
+                if (device_config.DeviceIO.OutChannels[i].ChannelType == (byte)CHANNEL_TYPE.CH_FL_WF ||
+                    device_config.DeviceIO.OutChannels[i].ChannelType == (byte)CHANNEL_TYPE.CH_FR_WF ||
+                    device_config.DeviceIO.OutChannels[i].ChannelType == (byte)CHANNEL_TYPE.CH_RL_WF ||
+                    device_config.DeviceIO.OutChannels[i].ChannelType == (byte)CHANNEL_TYPE.CH_RR_WF)
                 {
                     // Types 44 and 52 are the outputs this layout sets up on channels 4 and 5.
                     // Their HigherBandChannelIndex still holds the values written above, not the
@@ -438,23 +438,23 @@ namespace welnoRix
                     // not connected, high pass filter can be suggested
                     if (higher_index == -1)
                     {
-                        llh = 1;
+                        sub_type = 1;
                     }
                     else
                     {
-                        if (device_config.DeviceIO.OutChannels[higher_index].ChannelType == 43 ||
-                            device_config.DeviceIO.OutChannels[higher_index].ChannelType == 51 ||
-                            device_config.DeviceIO.OutChannels[higher_index].ChannelType == 75 ||
-                            device_config.DeviceIO.OutChannels[higher_index].ChannelType == 83)
+                        if (device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)CHANNEL_TYPE.CH_FL_TW ||
+                            device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)CHANNEL_TYPE.CH_FR_TW ||
+                            device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)CHANNEL_TYPE.CH_RL_TW ||
+                            device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)CHANNEL_TYPE.CH_RR_TW)
                         {
-                            llh = 1;
+                            sub_type = 1;
                         }
                     }
                 }
 
                 // One set of reference settings per output is copied into all four presets, so the
                 // presets start out identical.
-                m_settings = new ReferenceFilterSettings(llh,
+                m_settings = new ReferenceFilterSettings(sub_type,
                                                         device_config.DeviceIO.OutChannels[i].ChannelType,
                                                         device_config.DeviceIO.OutChannels[i].LoudspeakerType,
                                                         true);
@@ -468,7 +468,7 @@ namespace welnoRix
 
                 // The crossover link follows the same bit test as the equalizer link, but here the
                 // linked value is always 1 and does not depend on WorkingMode.
-                if ((device_config.DeviceIO.OutChannels[i].ChannelType & 24) != 0)
+                if ((device_config.DeviceIO.OutChannels[i].ChannelType & (byte)CHANNEL_MASK_LR.MASK_LR) != 0)
                 {
                     device_config.ChannelXo[0, i].XOLinkLR = 1;
                 }
@@ -485,7 +485,7 @@ namespace welnoRix
                 device_config.ChannelXo[1, i].HpSl = m_settings.HpSl;
                 device_config.ChannelXo[1, i].InvertPhase = false;
 
-                if ((device_config.DeviceIO.OutChannels[i].ChannelType & 24) != 0)
+                if ((device_config.DeviceIO.OutChannels[i].ChannelType & (byte)CHANNEL_MASK_LR.MASK_LR) != 0)
                 {
                     device_config.ChannelXo[1, i].XOLinkLR = 1;
                 }
@@ -502,7 +502,7 @@ namespace welnoRix
                 device_config.ChannelXo[2, i].HpSl = m_settings.HpSl;
                 device_config.ChannelXo[2, i].InvertPhase = false;
 
-                if ((device_config.DeviceIO.OutChannels[i].ChannelType & 24) != 0)
+                if ((device_config.DeviceIO.OutChannels[i].ChannelType & (byte)CHANNEL_MASK_LR.MASK_LR) != 0)
                 {
                     device_config.ChannelXo[2, i].XOLinkLR = 1;
                 }
@@ -519,7 +519,7 @@ namespace welnoRix
                 device_config.ChannelXo[3, i].HpSl = m_settings.HpSl;
                 device_config.ChannelXo[3, i].InvertPhase = false;
 
-                if ((device_config.DeviceIO.OutChannels[i].ChannelType & 24) != 0)
+                if ((device_config.DeviceIO.OutChannels[i].ChannelType & (byte)CHANNEL_MASK_LR.MASK_LR) != 0)
                 {
                     device_config.ChannelXo[3, i].XOLinkLR = 1;
                 }
@@ -528,8 +528,8 @@ namespace welnoRix
                     device_config.ChannelXo[3, i].XOLinkLR = -1;
                 }
 
-                float[] l_lp_parameters = new float[6];
-                float[] l_hp_parameters = new float[6];
+                float[] l_lp_parameters;
+                float[] l_hp_parameters;
 
                 // The coefficients are computed once from the reference settings and copied to
                 // every preset, so they match the frequency and slope indexes stored above.
@@ -630,12 +630,12 @@ namespace welnoRix
                     ChannelsListItem.SelectChannel(channel, false, false);
                     break;
 
-                // source is car config
+                // source is list of channels
                 case 1:
                     CarConfigItem.SelectChannel(channel, false, false);
                     break;
 
-                // source is list of channels
+                // source is car config
                 case 2:
                     ChannelsListItem.SelectChannel(channel, false, false);
                     break;
@@ -706,7 +706,7 @@ namespace welnoRix
             int selected_channel = ChannelsListItem.GetSelectedChannel();
 
             FilterParams[] selected_filters = new FilterParams[3];
-            object[] selecet_eqs = new object[3];
+            object[] selected_eqs = new object[3];
             int selected_index = 0;
 
             for (int row = 0; row < ChannelsListItem.ChannelSelection.Length; ++row)
@@ -730,7 +730,7 @@ namespace welnoRix
                     }
                     selected_filters[selected_index].HPOrd = device_config.ChannelXo[device_config.Preset, i].HpSl + 1;
                     selected_filters[selected_index].InvertPhase = device_config.ChannelXo[device_config.Preset, i].InvertPhase;
-                    selecet_eqs[selected_index] = device_config.ChannelEq[device_config.Preset, i].Pinpoints;
+                    selected_eqs[selected_index] = device_config.ChannelEq[device_config.Preset, i].Pinpoints;
                     selected_index++;
                 }
             }
@@ -758,9 +758,9 @@ namespace welnoRix
                                                     selected_filters[0],
                                                     selected_filters[1],
                                                     selected_filters[2],
-                                                    (DeviceConfigurationCtrl.Pinpoint[])selecet_eqs[0],
-                                                    (DeviceConfigurationCtrl.Pinpoint[])selecet_eqs[1],
-                                                    (DeviceConfigurationCtrl.Pinpoint[])selecet_eqs[2]);
+                                                    (DeviceConfigurationCtrl.Pinpoint[])selected_eqs[0],
+                                                    (DeviceConfigurationCtrl.Pinpoint[])selected_eqs[1],
+                                                    (DeviceConfigurationCtrl.Pinpoint[])selected_eqs[2]);
 
         }
 

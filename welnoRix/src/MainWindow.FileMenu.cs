@@ -109,18 +109,18 @@ namespace welnoRix
         private void FileMenu_MoreSetupFilesItem_Click(object sender, RoutedEventArgs e)
         {
             var code = "YOUR_PRODUCT_CODE";
-            string seral;
-            byte[] serialNumber = null;
+            string serial;
+            byte[] serialNumber;
             Message.MsgReadSerialNumber(out serialNumber);
             if (null != serialNumber)
             {
-                seral = System.Text.Encoding.UTF8.GetString(serialNumber);
+                serial = System.Text.Encoding.UTF8.GetString(serialNumber);
             }
             else
             {
-                seral = string.Empty;
+                serial = string.Empty;
             }
-            if (0 != WebClient.GetSetupFiles(code, seral))
+            if (0 != WebClient.GetSetupFiles(code, serial))
             {
                 WndMessageBox dlg = new WndMessageBox(this, langpack.GetItem("08", "07"), (langpack.GetItem("08", "0701")), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR, false);
                 dlg.ShowDialog();
@@ -129,13 +129,13 @@ namespace welnoRix
 
         private void FileMenu_OptionsItem_Click(object sender, RoutedEventArgs e)
         {
-            string appDir = APPLICATION_DATA + "\\Qualenia\\welnoRix\\config.xml";
+            string config_filename = APPLICATION_DATA + CONFIG_DIRECTORY + CONFIG_FILENAME;
 
             WndOptions options = new WndOptions(device_config, langpack);
             options.Owner = this;
             if (options.ShowDialog() == true)
             {
-                WriteLanguageValue(appDir, options.LangCode);
+                WriteLanguageValue(config_filename, options.LangCode);
 
                 langpack = LanguageManager.GetLanguagePack(options.LangCode);
 

@@ -29,41 +29,41 @@ namespace welnoRix
     {
         private void FilterSettingsItem_DelayEvent(Object sender, DelayEventArgs e)
         {
-            var i = 0;
+            var step = 0;
             if(e.Delay > 0)
             {
-                i = 1;
+                step = 1;
             }
             else
             {
-                i = -1;
+                step = -1;
             }
             if(e.Type == 1)
             {
-                var is_fails = -1;
+                var failed_channel = -1;
                 int[] delays = new int[ChannelsListItem.ChannelSelection.Length];
                 for(var row = 0; row < ChannelsListItem.ChannelSelection.Length; row++)
                 {
                     if(ChannelsListItem.ChannelSelection[row] > 0)
                     {
                         var c = device_config.DeviceIO.GetPhysicalIndex(row);
-                        delays[c] = device_config.ChannelDl[device_config.Preset, c].RelativeDelay * 4 + (device_config.ChannelDl[device_config.Preset, c].FineDelaySettings + i);
+                        delays[c] = device_config.ChannelDl[device_config.Preset, c].RelativeDelay * 4 + (device_config.ChannelDl[device_config.Preset, c].FineDelaySettings + step);
                         if((0 > delays[c] ) || (delays[c] > 720))
                         {
-                            is_fails = c;
+                            failed_channel = c;
                             break;
                         }
                     }
                 }
 
-                if(-1 == is_fails)
+                if(-1 == failed_channel)
                 {
                     for(var row = 0; row < ChannelsListItem.ChannelSelection.Length; row++)
                     {
                         if(ChannelsListItem.ChannelSelection[row] > 0)
                         {
                             var c = device_config.DeviceIO.GetPhysicalIndex(row);
-                            device_config.ChannelDl[device_config.Preset, c].FineDelaySettings += i;
+                            device_config.ChannelDl[device_config.Preset, c].FineDelaySettings += step;
 
                             if(device_config.DeviceIO.OutChannels[c].Bridged && (device_config.DeviceIO.OutChannels[c].CanBridge == 1))
                             {
@@ -83,13 +83,13 @@ namespace welnoRix
                 }
                 else
                 {
-                    if(delays[is_fails] < 0)
+                    if(delays[failed_channel] < 0)
                     {
                         WndMessageBox dlg = new WndMessageBox(this, langpack.GetItem("08", "02"), langpack.GetItem("08", "0201"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_WARNING, false);
                         dlg.ShowDialog();
                         return;
                     }
-                    else if (delays[is_fails] > 720)
+                    else if (delays[failed_channel] > 720)
                     {
                         WndMessageBox dlg = new WndMessageBox(this, langpack.GetItem("08", "02"), langpack.GetItem("08", "0202"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_WARNING, false);
                         dlg.Owner = this;
@@ -100,30 +100,30 @@ namespace welnoRix
             }
             else
             {
-                if (((device_config.ChannelDl[device_config.Preset, device_config.Channel].AbsoluteDelay + i) < 0) ||
-                    ((device_config.ChannelDl[device_config.Preset, device_config.Channel].AbsoluteDelay + i) > 180))
+                if (((device_config.ChannelDl[device_config.Preset, device_config.Channel].AbsoluteDelay + step) < 0) ||
+                    ((device_config.ChannelDl[device_config.Preset, device_config.Channel].AbsoluteDelay + step) > 180))
                 {
                     return;
                 }
 
-                var channels_mask = 0;
+                var max_delay = 0;
                 for(var c = 0; c < 9; c++)
                 {
                     if(device_config.DeviceIO.OutChannels[c].Enabled && (device_config.DeviceIO.OutChannels[c].ChannelType != (byte)DEVCH_INDEX.DEVCH_UNKNOWN) && (device_config.DeviceIO.OutChannels[c].ChannelType != (byte)DEVCH_INDEX.DEVCH_DISABLED))
                     {
-                        int relative;
+                        int absolute;
 
                         if((c == device_config.Channel) || ((c == (device_config.Channel + 1)) && device_config.DeviceIO.OutChannels[device_config.Channel].Bridged && (device_config.DeviceIO.OutChannels[device_config.Channel].CanBridge == 1)))
                         {
-                            relative = device_config.ChannelDl[device_config.Preset, c].AbsoluteDelay + i;
+                            absolute = device_config.ChannelDl[device_config.Preset, c].AbsoluteDelay + step;
                         }
                         else
                         {
-                            relative = device_config.ChannelDl[device_config.Preset, c].AbsoluteDelay;
+                            absolute = device_config.ChannelDl[device_config.Preset, c].AbsoluteDelay;
                         }
-                        if(channels_mask < relative)
+                        if(max_delay < absolute)
                         {
-                            channels_mask = relative;
+                            max_delay = absolute;
                         }
                     }
                 }
@@ -138,11 +138,11 @@ namespace welnoRix
 
                         if((c == device_config.Channel) || ((c == (device_config.Channel + 1)) && device_config.DeviceIO.OutChannels[device_config.Channel].Bridged && (device_config.DeviceIO.OutChannels[device_config.Channel].CanBridge == 1)))
                         {
-                            relative = channels_mask - (device_config.ChannelDl[device_config.Preset, c].AbsoluteDelay + i);
+                            relative = max_delay - (device_config.ChannelDl[device_config.Preset, c].AbsoluteDelay + step);
                         }
                         else
                         {
-                            relative = channels_mask - device_config.ChannelDl[device_config.Preset, c].AbsoluteDelay;
+                            relative = max_delay - device_config.ChannelDl[device_config.Preset, c].AbsoluteDelay;
                         }
 
                         delay_tmp = relative * 4 + device_config.ChannelDl[device_config.Preset, c].FineDelaySettings;
@@ -158,7 +158,7 @@ namespace welnoRix
                 // Saving
                 if (!outOfRange)
                 {
-                    device_config.ChannelDl[device_config.Preset, device_config.Channel].AbsoluteDelay += i;
+                    device_config.ChannelDl[device_config.Preset, device_config.Channel].AbsoluteDelay += step;
 
                     if(device_config.DeviceIO.OutChannels[device_config.Channel].Bridged && (device_config.DeviceIO.OutChannels[device_config.Channel].CanBridge == 1))
                     {
@@ -169,7 +169,7 @@ namespace welnoRix
                     {
                         if(device_config.DeviceIO.OutChannels[c].Enabled && (device_config.DeviceIO.OutChannels[c].ChannelType != (byte)DEVCH_INDEX.DEVCH_UNKNOWN) && (device_config.DeviceIO.OutChannels[c].ChannelType != (byte)DEVCH_INDEX.DEVCH_DISABLED))
                         {
-                            device_config.ChannelDl[device_config.Preset, c].RelativeDelay = channels_mask - device_config.ChannelDl[device_config.Preset, c].AbsoluteDelay;
+                            device_config.ChannelDl[device_config.Preset, c].RelativeDelay = max_delay - device_config.ChannelDl[device_config.Preset, c].AbsoluteDelay;
                         }
                     }
                 }

@@ -27,7 +27,7 @@ namespace welnoRix
 {
     public partial class MainWindow : Window
     {
-        private void LevelsItem_PresetEvent(Object value, CheckEventArgs param)
+        private void LevelsItem_PresetEvent(Object sender, CheckEventArgs param)
         {
             SetBusyStatus(true, langpack.GetItem("08", "1002"));
 
@@ -43,7 +43,7 @@ namespace welnoRix
             SetBusyStatus(false, langpack.GetItem("08", "1001"));
         }
 
-        private void LevelsItem_SourceEvent(Object value, CheckEventArgs param)
+        private void LevelsItem_SourceEvent(Object sender, CheckEventArgs param)
         {
             SetBusyStatus(true, langpack.GetItem("08", "1002"));
 
@@ -52,7 +52,7 @@ namespace welnoRix
 
             if(usbdev.CUSTOMIZATION != 1)
             {
-                if (device_config.PreferentialPresets[device_config.Source] != 255)
+                if (device_config.PreferentialPresets[device_config.Source] != (byte)Defines.PRESETS.PRESET_NO)
                 {
                     device_config.Preset = device_config.PreferentialPresets[device_config.Source];
                     LevelsItem.SetPresetCheck(device_config);

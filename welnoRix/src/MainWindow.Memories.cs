@@ -97,7 +97,7 @@ namespace welnoRix
 
         private void MemoriesMenu_ResetCurrentMemoryItem_Click(object sender, RoutedEventArgs e)
         {
-            var filterType = new int[9, 6];
+            var reference_settings = new int[9, 6];
             var lp = new float[9, 6];
             var hp = new float[9, 6];
             WndMessageBox dlg = new WndMessageBox(this, langpack.GetItem("08", "02"), (langpack.GetItem("08", "0209")), langpack.GetItem("99", "9904"), langpack.GetItem("99", "9905"), WND_MESSAGE_TYPE.WND_MESSAGE_WARNING, false);
@@ -111,12 +111,12 @@ namespace welnoRix
                     {
                         if (device_config.DeviceIO.OutChannels[channel_pos].Bridged && (device_config.DeviceIO.OutChannels[channel_pos].CanBridge == -1))
                         {
-                            filterType[channel_pos, 0] = filterType[channel_pos - 1, 0];
-                            filterType[channel_pos, 1] = filterType[channel_pos - 1, 1];
-                            filterType[channel_pos, 2] = filterType[channel_pos - 1, 2];
-                            filterType[channel_pos, 3] = filterType[channel_pos - 1, 3];
-                            filterType[channel_pos, 4] = filterType[channel_pos - 1, 4];
-                            filterType[channel_pos, 5] = filterType[channel_pos - 1, 5];
+                            reference_settings[channel_pos, 0] = reference_settings[channel_pos - 1, 0];
+                            reference_settings[channel_pos, 1] = reference_settings[channel_pos - 1, 1];
+                            reference_settings[channel_pos, 2] = reference_settings[channel_pos - 1, 2];
+                            reference_settings[channel_pos, 3] = reference_settings[channel_pos - 1, 3];
+                            reference_settings[channel_pos, 4] = reference_settings[channel_pos - 1, 4];
+                            reference_settings[channel_pos, 5] = reference_settings[channel_pos - 1, 5];
 
                             lp[channel_pos, 0] = lp[channel_pos - 1, 0];
                             lp[channel_pos, 1] = lp[channel_pos - 1, 1];
@@ -134,40 +134,40 @@ namespace welnoRix
                         }
                         else
                         {
-                            int isHistogram = 0;
+                            int sub_type = 0;
                             if ((device_config.DeviceIO.OutChannels[channel_pos].ChannelType == (byte)DEVCH_INDEX.DEVCH_REAR) ||
                                 (device_config.DeviceIO.OutChannels[channel_pos].ChannelType == (byte)DEVCH_INDEX.DEVCH_CENTER) ||
                                 (device_config.DeviceIO.OutChannels[channel_pos].ChannelType == (byte)DEVCH_INDEX.DEVCH_WOOFER) ||
                                 (device_config.DeviceIO.OutChannels[channel_pos].ChannelType == (byte)DEVCH_INDEX.DEVCH_SUBWOOFER))
                             {
-                                var oppositeChannel = device_config.DeviceIO.OutChannels[channel_pos].HigherBandChannelIndex;
+                                var higher_index = device_config.DeviceIO.OutChannels[channel_pos].HigherBandChannelIndex;
 
-                                if (oppositeChannel == -1)
+                                if (higher_index == -1)
                                 {
-                                    isHistogram = 1;
+                                    sub_type = 1;
                                 }
-                                else if ((device_config.DeviceIO.OutChannels[oppositeChannel].ChannelType == (byte)DEVCH_INDEX.DEVCH_AUX) ||
-                                         (device_config.DeviceIO.OutChannels[oppositeChannel].ChannelType == 51) ||
-                                         (device_config.DeviceIO.OutChannels[oppositeChannel].ChannelType == 75) ||
-                                         (device_config.DeviceIO.OutChannels[oppositeChannel].ChannelType == 83))
+                                else if ((device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)DEVCH_INDEX.DEVCH_AUX) ||
+                                         (device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_FR_TW) ||
+                                         (device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_RL_TW) ||
+                                         (device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_RR_TW))
                                 {
-                                    isHistogram = 1;
+                                    sub_type = 1;
                                 }
                             }
 
-                            ReferenceFilterSettings res = new ReferenceFilterSettings(isHistogram, device_config.DeviceIO.OutChannels[channel_pos].ChannelType, device_config.DeviceIO.OutChannels[channel_pos].LoudspeakerType, true);
+                            ReferenceFilterSettings reference = new ReferenceFilterSettings(sub_type, device_config.DeviceIO.OutChannels[channel_pos].ChannelType, device_config.DeviceIO.OutChannels[channel_pos].LoudspeakerType, true);
 
-                            filterType[channel_pos, 0] = res.FilterType;
-                            filterType[channel_pos, 1] = res.FilterModel;
-                            filterType[channel_pos, 2] = res.LpFc;
-                            filterType[channel_pos, 3] = res.LpSl;
-                            filterType[channel_pos, 4] = res.HpFc;
-                            filterType[channel_pos, 5] = res.HpSl;
+                            reference_settings[channel_pos, 0] = reference.FilterType;
+                            reference_settings[channel_pos, 1] = reference.FilterModel;
+                            reference_settings[channel_pos, 2] = reference.LpFc;
+                            reference_settings[channel_pos, 3] = reference.LpSl;
+                            reference_settings[channel_pos, 4] = reference.HpFc;
+                            reference_settings[channel_pos, 5] = reference.HpSl;
 
-                            float[] lp_coeff = new float[6];
-                            float[] hp_coeff = new float[6];
+                            float[] lp_coeff;
+                            float[] hp_coeff;
 
-                            ReferenceFilterSettings.CalculateParameters(res.FilterType, res.FilterModel, res.LpFc, res.LpSl, res.HpFc, res.HpSl, false, out lp_coeff, out hp_coeff);
+                            ReferenceFilterSettings.CalculateParameters(reference.FilterType, reference.FilterModel, reference.LpFc, reference.LpSl, reference.HpFc, reference.HpSl, false, out lp_coeff, out hp_coeff);
 
                             lp[channel_pos, 0] = lp_coeff[0];
                             lp[channel_pos, 1] = lp_coeff[1];
@@ -185,7 +185,7 @@ namespace welnoRix
                         }
                     }
 
-                    device_config.ResetCurrentPreset(filterType, lp, hp);
+                    device_config.ResetCurrentPreset(reference_settings, lp, hp);
                     this.DeviceWrite();
 
                     System.Threading.Thread.Sleep(1000);
@@ -212,7 +212,7 @@ namespace welnoRix
 
                 DeviceConfiguration dc;
                 bool exception = false;
-                bool exception2 = false;
+                bool incompatible = false;
                 byte from = 255;
                 byte to = 255;
                 try
@@ -224,7 +224,6 @@ namespace welnoRix
                     dc = null;
                 }
                 openfileStream.Close();
-                Version applicationVersion = Assembly.GetEntryAssembly().GetName().Version;
 
                 if (dc != null)
                 {
@@ -311,7 +310,7 @@ namespace welnoRix
                     }
                     else
                     {
-                        exception2 = true;
+                        incompatible = true;
                     }
                 }
                 else
@@ -324,7 +323,7 @@ namespace welnoRix
                     WndMessageBox dlg = new WndMessageBox(this, langpack.GetItem("08", "02"), langpack.GetItem("08", "0208"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_WARNING, false);
                     dlg.ShowDialog();
                 }
-                else if (exception2 == true)
+                else if (incompatible == true)
                 {
                     WndMessageBox dlg = new WndMessageBox(this, langpack.GetItem("08", "02"), langpack.GetItem("08", "0215"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_WARNING, false);
                     dlg.ShowDialog();

@@ -22,31 +22,31 @@ namespace welnoRix
             // Only a switch from expert (1) to standard does anything. Confirming overwrites the
             // crossover of every output channel in all four banks with reference values, so the
             // user is asked first.
-            if (device_config.WorkingMode == 1)
+            if (device_config.WorkingMode == (byte)Defines.WORKINGMODES.MODE_EXPERT)
             {
                 WndMessageBox wnd_msgbox = new WndMessageBox(this, langpack.GetItem("08", "02"), langpack.GetItem("08", "0204"), langpack.GetItem("99", "9904"), langpack.GetItem("99", "9905"), WND_MESSAGE_TYPE.WND_MESSAGE_WARNING);
                 wnd_msgbox.ShowDialog();
                 if (wnd_msgbox.MessageBoxResult == 1)
                 {
-                    device_config.WorkingMode = 0;
+                    device_config.WorkingMode = (byte)Defines.WORKINGMODES.MODE_STANDARD;
                     Message.MsgWorkingMode(device_config.WorkingMode);
                     // There are nine output channels, and each has four crossover banks (the first
                     // index of ChannelXo). All four banks receive identical reference values.
                     for (int i = 0; i < 9; i++)
                     {
                         int sub_type = 0;
-                        int ii;
+                        int higher_index;
                         // sub_type is 1 only for channel types 44, 52, 76 or 84 that either have
                         // no higher-band partner (index -1) or whose partner is a tweeter (43, 51,
                         // 75 or 83). Every other channel gets the reference settings for sub_type 0.
-                        if (device_config.DeviceIO.OutChannels[i].ChannelType == 44 || device_config.DeviceIO.OutChannels[i].ChannelType == 52 || device_config.DeviceIO.OutChannels[i].ChannelType == 76 || device_config.DeviceIO.OutChannels[i].ChannelType == 84)
+                        if (device_config.DeviceIO.OutChannels[i].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_FL_WF || device_config.DeviceIO.OutChannels[i].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_FR_WF || device_config.DeviceIO.OutChannels[i].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_RL_WF || device_config.DeviceIO.OutChannels[i].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_RR_WF)
                         {
-                            ii = device_config.DeviceIO.OutChannels[i].HigherBandChannelIndex;
-                            if (ii == -1)
+                            higher_index = device_config.DeviceIO.OutChannels[i].HigherBandChannelIndex;
+                            if (higher_index == -1)
                             {
                                 sub_type = 1;
                             }
-                            else if (device_config.DeviceIO.OutChannels[ii].ChannelType == 43 || device_config.DeviceIO.OutChannels[ii].ChannelType == 51 || device_config.DeviceIO.OutChannels[ii].ChannelType == 75 || device_config.DeviceIO.OutChannels[ii].ChannelType == 83)
+                            else if (device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_FL_TW || device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_FR_TW || device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_RL_TW || device_config.DeviceIO.OutChannels[higher_index].ChannelType == (byte)Defines.CHANNEL_TYPE.CH_RR_TW)
                             {
                                 sub_type = 1;
                             }
@@ -56,7 +56,7 @@ namespace welnoRix
                         // A channel type with bit 8 or bit 16 set gets XOLinkLR 1, otherwise -1.
                         // For example, 44 & 24 = 8 gives 1, while 4 & 24 = 0 gives -1. The same
                         // rule is repeated for each of the four banks.
-                        if ((device_config.DeviceIO.OutChannels[i].ChannelType & 24) != 0)
+                        if ((device_config.DeviceIO.OutChannels[i].ChannelType & (byte)Defines.CHANNEL_MASK_LR.MASK_LR) != 0)
                         {
                             device_config.ChannelXo[0, i].XOLinkLR = 1;
                         }
@@ -65,7 +65,7 @@ namespace welnoRix
                             device_config.ChannelXo[0, i].XOLinkLR = -1;
                         }
                         device_config.ChannelXo[1, i].FilterType = reference.FilterType; device_config.ChannelXo[1, i].FilterModel = reference.FilterModel; device_config.ChannelXo[1, i].LpFr = reference.LpFc; device_config.ChannelXo[1, i].LpSl = reference.LpSl; device_config.ChannelXo[1, i].HpFr = reference.HpFc; device_config.ChannelXo[1, i].HpSl = reference.HpSl; device_config.ChannelXo[1, i].InvertPhase = false;
-                        if ((device_config.DeviceIO.OutChannels[i].ChannelType & 24) != 0)
+                        if ((device_config.DeviceIO.OutChannels[i].ChannelType & (byte)Defines.CHANNEL_MASK_LR.MASK_LR) != 0)
                         {
                             device_config.ChannelXo[1, i].XOLinkLR = 1;
                         }
@@ -74,7 +74,7 @@ namespace welnoRix
                             device_config.ChannelXo[1, i].XOLinkLR = -1;
                         }
                         device_config.ChannelXo[2, i].FilterType = reference.FilterType; device_config.ChannelXo[2, i].FilterModel = reference.FilterModel; device_config.ChannelXo[2, i].LpFr = reference.LpFc; device_config.ChannelXo[2, i].LpSl = reference.LpSl; device_config.ChannelXo[2, i].HpFr = reference.HpFc; device_config.ChannelXo[2, i].HpSl = reference.HpSl; device_config.ChannelXo[2, i].InvertPhase = false;
-                        if ((device_config.DeviceIO.OutChannels[i].ChannelType & 24) != 0)
+                        if ((device_config.DeviceIO.OutChannels[i].ChannelType & (byte)Defines.CHANNEL_MASK_LR.MASK_LR) != 0)
                         {
                             device_config.ChannelXo[2, i].XOLinkLR = 1;
                         }
@@ -83,7 +83,7 @@ namespace welnoRix
                             device_config.ChannelXo[2, i].XOLinkLR = -1;
                         }
                         device_config.ChannelXo[3, i].FilterType = reference.FilterType; device_config.ChannelXo[3, i].FilterModel = reference.FilterModel; device_config.ChannelXo[3, i].LpFr = reference.LpFc; device_config.ChannelXo[3, i].LpSl = reference.LpSl; device_config.ChannelXo[3, i].HpFr = reference.HpFc; device_config.ChannelXo[3, i].HpSl = reference.HpSl; device_config.ChannelXo[3, i].InvertPhase = false;
-                        if ((device_config.DeviceIO.OutChannels[i].ChannelType & 24) != 0)
+                        if ((device_config.DeviceIO.OutChannels[i].ChannelType & (byte)Defines.CHANNEL_MASK_LR.MASK_LR) != 0)
                         {
                             device_config.ChannelXo[3, i].XOLinkLR = 1;
                         }
@@ -131,9 +131,9 @@ namespace welnoRix
 
         private void SettingsModeMenu_ExpertItem_Checked(object sender, RoutedEventArgs e)
         {
-            if (device_config.WorkingMode == 0)
+            if (device_config.WorkingMode == (byte)Defines.WORKINGMODES.MODE_STANDARD)
             {
-                device_config.WorkingMode = 1;
+                device_config.WorkingMode = (byte)Defines.WORKINGMODES.MODE_EXPERT;
                 Message.MsgWorkingMode(device_config.WorkingMode);
                 Update_GUI(langpack);
             }
@@ -141,16 +141,16 @@ namespace welnoRix
 
         private void SettingsBassBoostMenu_EnabledItem_Checked(object sender, RoutedEventArgs e)
         {
-            device_config.BassBoostStatus = 1;
+            device_config.BassBoostStatus = (byte)Defines.GENERICSTATUS.STATUS_ENABLED;
             MainStatusBar_BassBoostStatus.IsChecked = true;
-            Message.MsgBassBoost(1);
+            Message.MsgBassBoost((byte)Defines.GENERICSTATUS.STATUS_ENABLED);
         }
 
         private void SettingsBassBoostMenu_DisabledItem_Checked(object sender, RoutedEventArgs e)
         {
-            device_config.BassBoostStatus = 0;
+            device_config.BassBoostStatus = (byte)Defines.GENERICSTATUS.STATUS_DISABLED;
             MainStatusBar_BassBoostStatus.IsChecked = false;
-            Message.MsgBassBoost(0);
+            Message.MsgBassBoost((byte)Defines.GENERICSTATUS.STATUS_DISABLED);
         }        
 
         private void SettingsBassBoostMenu_SettingsItem_Click(object sender, RoutedEventArgs e)
@@ -177,14 +177,14 @@ namespace welnoRix
                         device_config.DeviceIO.Opt1InEnable, device_config.DeviceIO.Opt2InEnable, device_config.DeviceIO.AuxInEnable, device_config.DeviceIO.SubwooferComposition);
                     // If the current source (1, 2 or 3) belongs to an input that was just
                     // disabled, the source falls back to 0.
-                    if ((device_config.Source == 1 && device_config.DeviceIO.Opt1InEnable == 0) || (device_config.Source == 2 && device_config.DeviceIO.Opt2InEnable == 0) || (device_config.Source == 3 && device_config.DeviceIO.AuxInEnable == 0))
+                    if ((device_config.Source == (byte)Defines.SOURCES.SOURCE_OPT_1 && device_config.DeviceIO.Opt1InEnable == 0) || (device_config.Source == (byte)Defines.SOURCES.SOURCE_OPT_2 && device_config.DeviceIO.Opt2InEnable == 0) || (device_config.Source == (byte)Defines.SOURCES.SOURCE_AUX && device_config.DeviceIO.AuxInEnable == 0))
                     {
                         SetBusyStatus(true, langpack.GetItem("08", "1002"));
-                        device_config.Source = 0;
-                        Message.MsgSource(0);
+                        device_config.Source = (byte)Defines.SOURCES.SOURCE_MASTER;
+                        Message.MsgSource((byte)Defines.SOURCES.SOURCE_MASTER);
                         // A preferential preset of 0xFF means none is set. The preset switch is
                         // also skipped when CUSTOMIZATION is 1.
-                        if(usbdev.CUSTOMIZATION != 1 && device_config.PreferentialPresets[0] != 0xFF)
+                        if(usbdev.CUSTOMIZATION != 1 && device_config.PreferentialPresets[0] != (byte)Defines.PRESETS.PRESET_NO)
                         {
                             device_config.Preset = device_config.PreferentialPresets[0];
                             LevelsItem.SetPresetCheck(device_config);
@@ -251,7 +251,7 @@ namespace welnoRix
             StopPing();            
             // The bootloader is requested only when RunningMode is 1. Either way, the code then
             // waits for all BootloaderEvents before opening the file.
-            if (usbdev.RunningMode == 1)
+            if (usbdev.RunningMode == (byte)USBCommCtrl.DEVICE_RUNNING_MODE.DRM_APP)
             {
                 bootloader = true;
                 Message.MsgRunBootloader();
@@ -268,15 +268,15 @@ namespace welnoRix
             }
             else
             {
-                WndDeviceUpdate wnd_message1 = new WndDeviceUpdate();
-                wnd_message1.Owner = this;
-                wnd_message1.DoWork += wnd_progress_device_update_DoWork;
+                WndDeviceUpdate wnd_progress = new WndDeviceUpdate();
+                wnd_progress.Owner = this;
+                wnd_progress.DoWork += wnd_progress_device_update_DoWork;
                 // Order must match the unpacking in wnd_progress_device_update_DoWork.
-                wnd_message1.Argument = new object[] { bootloader, langpack };                                             
-                wnd_message1.ShowDialog();
+                wnd_progress.Argument = new object[] { bootloader, langpack };                                             
+                wnd_progress.ShowDialog();
                 // After a successful update the window always closes. Only the success text
                 // differs, depending on whether this session started the bootloader.
-                if (wnd_message1.ReturnCode == 0)
+                if (wnd_progress.ReturnCode == 0)
                 {
                     if (!bootloader)
                     {
@@ -386,7 +386,7 @@ namespace welnoRix
                         Thread.Sleep(2000);
                         DeviceRead();
                         Update_GUI(langpack);
-                        Message.MsgSource(0);
+                        Message.MsgSource((byte)Defines.SOURCES.SOURCE_MASTER);
                     }
                 }
                 SetBusyStatus(false, langpack.GetItem("08", "1001"));
@@ -421,27 +421,27 @@ namespace welnoRix
         private void HelpMenu_CheckForUpdatesItem_Click(object sender, RoutedEventArgs e)
         {
             int res;
-            string param_1 = "YOUR_PRODUCT_ID";
-            string param_2;
-            string param_3;
-            System.Reflection.AssemblyName app_ver = System.Reflection.Assembly.GetExecutingAssembly().GetName();
+            string product_id = "YOUR_PRODUCT_ID";
+            string app_version;
+            string firmware;
+            System.Reflection.AssemblyName assembly_name = System.Reflection.Assembly.GetExecutingAssembly().GetName();
             // The version is formatted as Major.Minor.Build.Revision, for example 1.2.0.5.
-            param_2 = (app_ver.Version.Major).ToString() + "." + (app_ver.Version.Minor).ToString() + "." + (app_ver.Version.Build).ToString() + "." + (app_ver.Version.Revision).ToString();
+            app_version = (assembly_name.Version.Major).ToString() + "." + (assembly_name.Version.Minor).ToString() + "." + (assembly_name.Version.Build).ToString() + "." + (assembly_name.Version.Revision).ToString();
             // An empty firmware string is sent when there is no device object or no attached
             // device.
             if (usbdev == null)
             {
-                param_3 = string.Empty;
+                firmware = string.Empty;
             }
             else if(usbdev.IsDeviceAttached)
             {
-                param_3 = usbdev.FirmwareVersion;
+                firmware = usbdev.FirmwareVersion;
             }
             else
             {
-                param_3 = string.Empty;
+                firmware = string.Empty;
             }
-            res = WebClient.CheckUpdate(param_1, param_2, param_3);
+            res = WebClient.CheckUpdate(product_id, app_version, firmware);
             // A result of 0 shows one error and 1 shows nothing. Any other value shows the
             // connection error.
             if (res == 0)
@@ -564,9 +564,7 @@ namespace welnoRix
 
         private void MainMenu_HelpModeHelpItem_PreviewMouseLeftButtonDown(object sender, RoutedEventArgs e)
         {
-            string param_1 = "YOUR_PRODUCT_ID";
-            string param_2 = langpack.Code;
-            int res = WebClient.OpenHelp(param_1, param_2, "0000000000000105");
+            int res = WebClient.OpenHelp("YOUR_PRODUCT_ID", langpack.Code, "0000000000000105");
             if(res != 0)
             {
                 WndMessageBox wnd_message1 = new WndMessageBox(this, langpack.GetItem("08", "07"), langpack.GetItem("08", "0701"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR);
@@ -578,9 +576,7 @@ namespace welnoRix
 
         private void MainMenu_HelpModeDeviceItem_PreviewMouseLeftButtonDown(object sender, RoutedEventArgs e)
         {
-            string param_1 = "YOUR_PRODUCT_ID";
-            string param_2 = langpack.Code;
-            int res = WebClient.OpenHelp(param_1, param_2, "0000000000000104");
+            int res = WebClient.OpenHelp("YOUR_PRODUCT_ID", langpack.Code, "0000000000000104");
             if (res != 0)
             {
                 WndMessageBox wnd_message1 = new WndMessageBox(this, langpack.GetItem("08", "07"), langpack.GetItem("08", "0701"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR);
@@ -591,9 +587,7 @@ namespace welnoRix
 
         private void MainMenu_HelpModeSettingsItem_PreviewMouseLeftButtonDown(object sender, RoutedEventArgs e)
         {
-            string param_1 = "YOUR_PRODUCT_ID";
-            string param_2 = langpack.Code;
-            int res = WebClient.OpenHelp(param_1, param_2, "0000000000000103");
+            int res = WebClient.OpenHelp("YOUR_PRODUCT_ID", langpack.Code, "0000000000000103");
             if (res != 0)
             {
                 WndMessageBox wnd_message1 = new WndMessageBox(this, langpack.GetItem("08", "07"), langpack.GetItem("08", "0701"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR);
@@ -604,9 +598,7 @@ namespace welnoRix
 
         private void MainMenu_HelpModeMemoriesItem_PreviewMouseLeftButtonDown(object sender, RoutedEventArgs e)
         {
-            string param_1 = "YOUR_PRODUCT_ID";
-            string param_2 = langpack.Code;
-            int res = WebClient.OpenHelp(param_1, param_2, "0000000000000102");
+            int res = WebClient.OpenHelp("YOUR_PRODUCT_ID", langpack.Code, "0000000000000102");
             if (res != 0)
             {
                 WndMessageBox wnd_message1 = new WndMessageBox(this, langpack.GetItem("08", "07"), langpack.GetItem("08", "0701"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR);
@@ -617,9 +609,7 @@ namespace welnoRix
 
         private void MainMenu_HelpModeFileItem_PreviewMouseLeftButtonDown(object sender, RoutedEventArgs e)
         {
-            string param_1 = "YOUR_PRODUCT_ID";
-            string param_2 = langpack.Code;
-            int res = WebClient.OpenHelp(param_1, param_2, "0000000000000101");
+            int res = WebClient.OpenHelp("YOUR_PRODUCT_ID", langpack.Code, "0000000000000101");
             if (res != 0)
             {
                 WndMessageBox wnd_message1 = new WndMessageBox(this, langpack.GetItem("08", "07"), langpack.GetItem("08", "0701"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR);
@@ -640,9 +630,7 @@ namespace welnoRix
 
         private void HelpHighlights_PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            string param_1 = "YOUR_PRODUCT_ID";
-            string param_2 = langpack.Code;
-            int res = WebClient.OpenHelp(param_1, param_2, "0000000000000107");
+            int res = WebClient.OpenHelp("YOUR_PRODUCT_ID", langpack.Code, "0000000000000107");
             if (res != 0)
             {
                 WndMessageBox wnd_message1 = new WndMessageBox(this, langpack.GetItem("08", "07"), langpack.GetItem("08", "0701"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR);
@@ -653,9 +641,7 @@ namespace welnoRix
 
         private void CarConfigItem_HelpModeEvent(object sender, CarConfigCtrl.HelpEventArgs e)
         {
-            string param_1 = "YOUR_PRODUCT_ID";
-            string param_2 = langpack.Code;
-            int res = WebClient.OpenHelp(param_1, param_2, e.Code);
+            int res = WebClient.OpenHelp("YOUR_PRODUCT_ID", langpack.Code, e.Code);
             if (res != 0)
             {
                 WndMessageBox wnd_message1 = new WndMessageBox(this, langpack.GetItem("08", "07"), langpack.GetItem("08", "0701"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR);
@@ -668,9 +654,7 @@ namespace welnoRix
 
         private void ChannelsListItem_HelpModeEvent(object sender, ChannelsListCtrl.HelpEventArgs e)
         {
-            string param_1 = "YOUR_PRODUCT_ID";
-            string param_2 = langpack.Code;
-            int res = WebClient.OpenHelp(param_1, param_2, e.Code);
+            int res = WebClient.OpenHelp("YOUR_PRODUCT_ID", langpack.Code, e.Code);
             if (res != 0)
             {
                 WndMessageBox wnd_message1 = new WndMessageBox(this, langpack.GetItem("08", "07"), langpack.GetItem("08", "0701"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR);
@@ -681,9 +665,7 @@ namespace welnoRix
 
         private void LevelsItem_HelpModeEvent(object sender, LevelsCtrl.HelpEventArgs e)
         {
-            string param_1 = "YOUR_PRODUCT_ID";
-            string param_2 = langpack.Code;
-            int res = WebClient.OpenHelp(param_1, param_2, e.Code);
+            int res = WebClient.OpenHelp("YOUR_PRODUCT_ID", langpack.Code, e.Code);
             if (res != 0)
             {
                 WndMessageBox wnd_message1 = new WndMessageBox(this, langpack.GetItem("08", "07"), langpack.GetItem("08", "0701"), langpack.GetItem("99", "9901"), WND_MESSAGE_TYPE.WND_MESSAGE_ERROR);

@@ -57,15 +57,15 @@ namespace welnoRix
                         Message.MsgMasterVolume(device_config.MasterVolume);
                         device_config.SubwooferVolume = 1;
                         Message.MsgSubwooferVolume(device_config.SubwooferVolume);
-                        device_config.Source = 0;
-                        Message.MsgSource(0);
-                        device_config.Preset = 0;
-                        Message.MsgPreset(0);
+                        device_config.Source = (byte)Defines.SOURCES.SOURCE_MASTER;
+                        Message.MsgSource((byte)Defines.SOURCES.SOURCE_MASTER);
+                        device_config.Preset = (byte)Defines.PRESETS.PRESET_A;
+                        Message.MsgPreset((byte)Defines.PRESETS.PRESET_A);
                     }
                     else
                     {
-                        device_config.Source = 0;
-                        Message.MsgSource(0);
+                        device_config.Source = (byte)Defines.SOURCES.SOURCE_MASTER;
+                        Message.MsgSource((byte)Defines.SOURCES.SOURCE_MASTER);
                         device_config.MasterVolume = (float)Math.Pow(10, -2.25);
                         Message.MsgMasterVolume(device_config.MasterVolume);
                         device_config.SubwooferVolume = 1;

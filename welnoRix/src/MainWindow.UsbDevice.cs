@@ -18,7 +18,7 @@ namespace welnoRix
 {
     public partial class MainWindow : Window
     {
-        private void usbdev_OnDeviceStatusChanged(Object value, DeviceStatusEventArgs param)
+        private void usbdev_OnDeviceStatusChanged(Object sender, DeviceStatusEventArgs param)
         {
             DeviceStatusChanged = true;
             if (param.StatusCode > 0)

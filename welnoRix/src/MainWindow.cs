@@ -8,7 +8,7 @@ namespace welnoRix
     public partial class MainWindow : Window, IComponentConnector
     {
         /// <summary>
-        /// Runs when a channel in the list is toggled. Deselection always goes through. Selection
+        /// Runs when a channel in the list is clicked. A plain click always goes through. A Ctrl-click
         /// is only kept when the channel type fits the types already selected. After a kept
         /// selection, the combined filter curves are redrawn.
         /// </summary>
@@ -21,8 +21,8 @@ namespace welnoRix
             {
                 index--;
             }
-            // The second element of e.value is the requested state. False means the channel is
-            // being deselected, which needs no type check.
+            // The second element of e.value is the multiple flag (true for a Ctrl-click). False means a
+            // plain click, which selects only this channel and needs no type check.
             if (!((bool) ((object[]) e.value)[1]))
             {
                 this.ChannelsListItem.SetChannelSelection(index, false);
@@ -44,21 +44,21 @@ namespace welnoRix
                         int selectedPhysicalIndex = this.device_config.DeviceIO.GetPhysicalIndex(i);
                         // A channel with bit 0x80 set never narrows typeMask, so it can be
                         // combined with any group.
-                        if ((this.device_config.DeviceIO.OutChannels[selectedPhysicalIndex].ChannelType & 0x80) != 0x80)
+                        if ((this.device_config.DeviceIO.OutChannels[selectedPhysicalIndex].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_SB) != (int)Defines.SONORFRONT_TYPE.SF_SB)
                         {
-                            if ((this.device_config.DeviceIO.OutChannels[selectedPhysicalIndex].ChannelType & 0x88) == 0x88)
+                            if ((this.device_config.DeviceIO.OutChannels[selectedPhysicalIndex].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_SL) == (int)Defines.SONORFRONT_TYPE.SF_SL)
                             {
-                                typeMask &= ~8;
+                                typeMask &= (int)Defines.SONORFRONT_TYPE.SF__L;
                             }
-                            else if ((this.device_config.DeviceIO.OutChannels[selectedPhysicalIndex].ChannelType & 0x90) == 0x90)
+                            else if ((this.device_config.DeviceIO.OutChannels[selectedPhysicalIndex].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_SR) == (int)Defines.SONORFRONT_TYPE.SF_SR)
                             {
-                                typeMask &= ~0x10;
+                                typeMask &= (int)Defines.SONORFRONT_TYPE.SF__R;
                             }
                             else
                             {
                                 // Only bits 0xf8 take part. For example, two selected channels of
                                 // types 0x28 and 0x38 give 0xff & 0x28 & 0x38 = 0x28 (40).
-                                typeMask &= this.device_config.DeviceIO.OutChannels[selectedPhysicalIndex].ChannelType & 0xf8;
+                                typeMask &= this.device_config.DeviceIO.OutChannels[selectedPhysicalIndex].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_MASK;
                             }
                         }
                     }
@@ -68,53 +68,53 @@ namespace welnoRix
                 // 0x80-flagged types.
                 switch (typeMask)
                 {
-                    case -17:
-                        if ((this.device_config.DeviceIO.OutChannels[index].ChannelType & 0x30) == 0x30)
+                    case (int)Defines.SONORFRONT_TYPE.SF__R:
+                        if ((this.device_config.DeviceIO.OutChannels[index].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_FR) == (int)Defines.SONORFRONT_TYPE.SF_FR)
                         {
                             this.ChannelsListItem.SetChannelSelection(index, true);
                         }
                         break;
 
-                    case -9:
-                        if ((this.device_config.DeviceIO.OutChannels[index].ChannelType & 40) == 40)
+                    case (int)Defines.SONORFRONT_TYPE.SF__L:
+                        if ((this.device_config.DeviceIO.OutChannels[index].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_FL) == (int)Defines.SONORFRONT_TYPE.SF_FL)
                         {
                             this.ChannelsListItem.SetChannelSelection(index, true);
                         }
                         break;
 
                     // Group 0x28 also accepts the plain types 0x80 and 0x88.
-                    case 40:
-                        if (((this.device_config.DeviceIO.OutChannels[index].ChannelType & 40) == 40) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == 0x80) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == 0x88))
+                    case (int)Defines.SONORFRONT_TYPE.SF_FL:
+                        if (((this.device_config.DeviceIO.OutChannels[index].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_FL) == (int)Defines.SONORFRONT_TYPE.SF_FL) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == (int)Defines.CHANNEL_TYPE.CH_SB) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == (int)Defines.CHANNEL_TYPE.CH_SL))
                         {
                             this.ChannelsListItem.SetChannelSelection(index, true);
                         }
                         break;
 
                     // Group 0x30 also accepts the plain types 0x80 and 0x90.
-                    case 0x30:
-                        if (((this.device_config.DeviceIO.OutChannels[index].ChannelType & 0x30) == 0x30) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == 0x80) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == 0x90))
+                    case (int)Defines.SONORFRONT_TYPE.SF_FR:
+                        if (((this.device_config.DeviceIO.OutChannels[index].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_FR) == (int)Defines.SONORFRONT_TYPE.SF_FR) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == (int)Defines.CHANNEL_TYPE.CH_SB) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == (int)Defines.CHANNEL_TYPE.CH_SR))
                         {
                             this.ChannelsListItem.SetChannelSelection(index, true);
                         }
                         break;
 
-                    case 0x48:
-                        if (((this.device_config.DeviceIO.OutChannels[index].ChannelType & 0x48) == 0x48) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == 0x80) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == 0x88))
+                    case (int)Defines.SONORFRONT_TYPE.SF_RL:
+                        if (((this.device_config.DeviceIO.OutChannels[index].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_RL) == (int)Defines.SONORFRONT_TYPE.SF_RL) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == (int)Defines.CHANNEL_TYPE.CH_SB) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == (int)Defines.CHANNEL_TYPE.CH_SL))
                         {
                             this.ChannelsListItem.SetChannelSelection(index, true);
                         }
                         break;
 
-                    case 80:
-                        if (((this.device_config.DeviceIO.OutChannels[index].ChannelType & 80) == 80) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == 0x80) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == 0x90))
+                    case (int)Defines.SONORFRONT_TYPE.SF_RR:
+                        if (((this.device_config.DeviceIO.OutChannels[index].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_RR) == (int)Defines.SONORFRONT_TYPE.SF_RR) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == (int)Defines.CHANNEL_TYPE.CH_SB) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == (int)Defines.CHANNEL_TYPE.CH_SR))
                         {
                             this.ChannelsListItem.SetChannelSelection(index, true);
                         }
                         break;
 
                     // Group 0x60 accepts only 0x80 besides its own bits.
-                    case 0x60:
-                        if (((this.device_config.DeviceIO.OutChannels[index].ChannelType & 0x60) == 0x60) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == 0x80))
+                    case (int)Defines.SONORFRONT_TYPE.SF_CN:
+                        if (((this.device_config.DeviceIO.OutChannels[index].ChannelType & (int)Defines.SONORFRONT_TYPE.SF_CN) == (int)Defines.SONORFRONT_TYPE.SF_CN) || (this.device_config.DeviceIO.OutChannels[index].ChannelType == (int)Defines.CHANNEL_TYPE.CH_SB))
                         {
                             this.ChannelsListItem.SetChannelSelection(index, true);
                         }
@@ -247,7 +247,7 @@ namespace welnoRix
                         // gain. For example, -6 dB gives 10^(-6/20) ≈ 0.501.
                         if (param.Flags[i] == 1)
                         {
-                            float level = (float) Math.Pow(10.0, (double) (param.Levels[i] / 20f));
+                            float level = (float) Math.Pow(10.0, (param.Levels[i] / 20f));
                             this.device_config.Level[this.device_config.Preset, i] = level;
                             Message.MsgChannelLevel(this.device_config.Preset, (byte) i, level);
                         }
@@ -280,13 +280,13 @@ namespace welnoRix
         /// <summary>
         /// The slider already gives a linear value, which is stored and sent without conversion.
         /// </summary>
-        private void LevelsItem_VolumeEvent(object value, LevelsCtrl.SliderEventArgs param)
+        private void LevelsItem_VolumeEvent(object sender, LevelsCtrl.SliderEventArgs param)
         {
             this.device_config.MasterVolume = (float) param.Value_lin;
             Message.MsgMasterVolume((float) param.Value_lin);
         }
 
-        private void LevelsItem_SubwooferEvent(object value, LevelsCtrl.SliderEventArgs param)
+        private void LevelsItem_SubwooferEvent(object sender, LevelsCtrl.SliderEventArgs param)
         {
             this.device_config.SubwooferVolume = (float) param.Value_lin;
             Message.MsgSubwooferVolume((float) param.Value_lin);
@@ -301,11 +301,10 @@ namespace welnoRix
             int channel = this.device_config.Channel;
             int leftRightChannelIndex = this.device_config.DeviceIO.OutChannels[channel].LeftRightChannelIndex;
             // The bypass state is recorded before any branching, so every msgtype updates it.
-            this.device_config.EqBypass[channel] = (byte) e.EQBypass;
-            int msgtype = e.msgtype;
-            if (msgtype != 2)
+            this.device_config.EqBypass[channel] = e.EQBypass;
+            if (e.msgtype != 2)
             {
-                switch (msgtype)
+                switch (e.msgtype)
                 {
                     // Updates are sent in a fixed order: the current channel, its bridged partner,
                     // its left/right partner, then that partner's bridged partner.
@@ -331,7 +330,7 @@ namespace welnoRix
                         {
                             this.device_config.ChannelEq[this.device_config.Preset, channel].Filters.CopyTo(this.device_config.ChannelEq[this.device_config.Preset, channel + 1].Filters, 0);
                             this.device_config.ChannelEq[this.device_config.Preset, channel].Pinpoints.CopyTo(this.device_config.ChannelEq[this.device_config.Preset, channel + 1].Pinpoints, 0);
-                            this.device_config.EqBypass[channel + 1] = (byte) e.EQBypass;
+                            this.device_config.EqBypass[channel + 1] = e.EQBypass;
                             Message.MsgEq(this.device_config.Preset, (byte) (channel + 1), this.device_config.ChannelEq[this.device_config.Preset, channel + 1].Filters, this.device_config.EqBypass[channel + 1]);
                             if (e.msgtype == 1)
                             {
@@ -349,7 +348,7 @@ namespace welnoRix
                             }
                             if (leftRightChannelIndex != -1)
                             {
-                                this.device_config.EqBypass[leftRightChannelIndex] = (byte) e.EQBypass;
+                                this.device_config.EqBypass[leftRightChannelIndex] = e.EQBypass;
                             }
                             Message.MsgEq(this.device_config.Preset, (byte) leftRightChannelIndex, this.device_config.ChannelEq[this.device_config.Preset, leftRightChannelIndex].Filters, this.device_config.EqBypass[leftRightChannelIndex]);
                             if (e.msgtype == 1)
@@ -364,7 +363,7 @@ namespace welnoRix
                                 this.device_config.ChannelEq[this.device_config.Preset, leftRightChannelIndex].Pinpoints.CopyTo(this.device_config.ChannelEq[this.device_config.Preset, leftRightChannelIndex + 1].Pinpoints, 0);
                                 if (leftRightChannelIndex != -1)
                                 {
-                                    this.device_config.EqBypass[leftRightChannelIndex + 1] = (byte) e.EQBypass;
+                                    this.device_config.EqBypass[leftRightChannelIndex + 1] = e.EQBypass;
                                 }
                                 Message.MsgEq(this.device_config.Preset, (byte) (leftRightChannelIndex + 1), this.device_config.ChannelEq[this.device_config.Preset, leftRightChannelIndex + 1].Filters, this.device_config.EqBypass[leftRightChannelIndex + 1]);
                                 if (e.msgtype == 1)
@@ -387,7 +386,7 @@ namespace welnoRix
                 }
                 if (leftRightChannelIndex != -1)
                 {
-                    this.device_config.EqBypass[leftRightChannelIndex] = (byte) e.EQBypass;
+                    this.device_config.EqBypass[leftRightChannelIndex] = e.EQBypass;
                 }
                 // Turning the link on copies the current channel's curve onto its partner. Turning
                 // it off sends nothing, and the partner keeps the curve it had.
@@ -404,7 +403,7 @@ namespace welnoRix
                         this.device_config.ChannelEq[this.device_config.Preset, leftRightChannelIndex].Pinpoints.CopyTo(this.device_config.ChannelEq[this.device_config.Preset, leftRightChannelIndex + 1].Pinpoints, 0);
                         if (leftRightChannelIndex != -1)
                         {
-                            this.device_config.EqBypass[leftRightChannelIndex + 1] = (byte) e.EQBypass;
+                            this.device_config.EqBypass[leftRightChannelIndex + 1] = e.EQBypass;
                         }
                         Message.MsgEq(this.device_config.Preset, (byte) (leftRightChannelIndex + 1), this.device_config.ChannelEq[this.device_config.Preset, leftRightChannelIndex + 1].Filters, this.device_config.EqBypass[leftRightChannelIndex + 1]);
                     }

@@ -143,7 +143,7 @@ namespace welnoRix
 			ReadConfigFile(full_filename, CONFIG_FILENAME);
 
 			// Load the language packs from disk.
-			LanguageManager.LoadLanguagePacks(APPLICATION_DATA + "\\Qualenia\\welnoRix\\lang\\");
+			LanguageManager.LoadLanguagePacks(APPLICATION_DATA + CONFIG_DIRECTORY + "\\lang\\");
 
 			// Set the application language.
 			langpack = LanguageManager.GetLanguagePack(xml_config.language);
@@ -231,7 +231,7 @@ namespace welnoRix
 			// text (070301).
 			if (device_config != null)
 			{
-				if (device_config.WorkingMode == 0)
+				if (device_config.WorkingMode == (byte)Defines.WORKINGMODES.MODE_STANDARD)
 					LanguageManager.SetElementStyle(MainStatusBar_ModeStatus, lp.GetItem("01", "070301"));
 				else
 					LanguageManager.SetElementStyle(MainStatusBar_ModeStatus, lp.GetItem("01", "070302"));
@@ -346,7 +346,7 @@ namespace welnoRix
 			// Closing is only vetoed while RunningMode is 1 and OnExit returns non-zero; in every
 			// other mode the window closes without asking. This line reads usbdev directly, so it
 			// relies on Start_USB having run in Window_Loaded.
-			if ((usbdev.RunningMode == 1) && (OnExit() != 0))
+			if ((usbdev.RunningMode == (byte)DEVICE_RUNNING_MODE.DRM_APP) && (OnExit() != 0))
 			{
 				e.Cancel = true;
 				return;
@@ -394,7 +394,7 @@ namespace welnoRix
 					SettingsMenu_ManufacturerItem.Visibility = Visibility.Collapsed;
 					SettingsMenu_LiveMonitorItem.Visibility = Visibility.Collapsed;
 				}
-				if (device_config.WorkingMode == 0)
+				if (device_config.WorkingMode == (byte)Defines.WORKINGMODES.MODE_STANDARD)
 				{
 					// The handler is detached while IsChecked is set and then reattached, so
 					// showing the unit's state does not fire the Checked handler and send a change
@@ -417,7 +417,7 @@ namespace welnoRix
 				this.ChannelsListItem.SetDeviceConfig(this.device_config);
 				this.LevelsItem.SetDeviceConfig(this.device_config, this.usbdev);
 				this.LevelsItem.SetDisplayConfig(this.device_config, this.usbdev, lp, serial_number, mst_version);
-				if (device_config.BassBoostStatus == 1)
+				if (device_config.BassBoostStatus == (byte)Defines.GENERICSTATUS.STATUS_ENABLED)
 				{
 					SettingsBassBoostMenu_EnabledItem.Checked -= SettingsBassBoostMenu_EnabledItem_Checked;
 					SettingsBassBoostMenu_EnabledItem.IsChecked = true;
@@ -566,7 +566,7 @@ namespace welnoRix
 						ping_timer_counter = 0;
 
 						// read MST version
-						if (usbdev != null && usbdev.IsDeviceAttached && usbdev.RunningMode == 1)
+						if (usbdev != null && usbdev.IsDeviceAttached && usbdev.RunningMode == (byte)DEVICE_RUNNING_MODE.DRM_APP)
 						{
 							if (usbdev.CUSTOMIZATION == 1)
 							{
