@@ -123,7 +123,7 @@ namespace welnoRix
         /// <summary>
         /// Position of the data in an answer: after opcode, rcode and a key of keyLength bytes.
         /// </summary>
-        private static int Data(int keyLength)
+        private static int DataOffset(int keyLength)
         {
             return 2 + keyLength;
         }
@@ -194,7 +194,7 @@ namespace welnoRix
             {
                 return false;
             }
-            int pos = Data(0);
+            int pos = DataOffset(0);
             for (int i = 0; i < io.InChannels.Length; i++)
             {
                 io.InChannels[i].ChannelType = answer[pos++];
@@ -239,7 +239,7 @@ namespace welnoRix
             {
                 return false;
             }
-            int pos = Data(0);
+            int pos = DataOffset(0);
             foreach (OutChannelConfig o in io.OutChannels)
             {
                 o.ChannelType = answer[pos++];
@@ -296,7 +296,7 @@ namespace welnoRix
             {
                 return false;
             }
-            int pos = Data(2);
+            int pos = DataOffset(2);
             xo.FilterType = answer[pos++];
             xo.FilterModel = answer[pos++];
             xo.LpFr = GetWord(answer, ref pos);
@@ -383,7 +383,7 @@ namespace welnoRix
             {
                 return false;
             }
-            int pos = Data(2);
+            int pos = DataOffset(2);
             bypass = answer[pos++];
             eq.Filters = GetFilters(answer, ref pos);
             return true;
@@ -411,7 +411,7 @@ namespace welnoRix
             {
                 return false;
             }
-            int pos = Data(2);
+            int pos = DataOffset(2);
             eq.EQLinkLR = (sbyte)answer[pos++];
             eq.Pinpoints = GetPinpoints(answer, ref pos);
             return true;
@@ -438,7 +438,7 @@ namespace welnoRix
             {
                 return false;
             }
-            int pos = Data(2);
+            int pos = DataOffset(2);
             dl.AbsoluteDelay = GetWord(answer, ref pos);
             dl.RelativeDelay = GetWord(answer, ref pos);
             dl.FineDelaySettings = GetWord(answer, ref pos);
@@ -484,7 +484,7 @@ namespace welnoRix
             {
                 return false;
             }
-            int pos = Data(1);
+            int pos = DataOffset(1);
             bb.Filters = GetFilters(answer, ref pos);
             bb.Pinpoints = GetPinpoints(answer, ref pos);
             return true;
@@ -516,7 +516,7 @@ namespace welnoRix
             {
                 return false;
             }
-            int pos = Data(1);
+            int pos = DataOffset(1);
             de.Filters = GetFilters(answer, ref pos);
             return true;
         }
@@ -581,8 +581,8 @@ namespace welnoRix
             {
                 return null;
             }
-            byte[] data = new byte[answer.Length - Data(key.Length)];
-            Array.Copy(answer, Data(key.Length), data, 0, data.Length);
+            byte[] data = new byte[answer.Length - DataOffset(key.Length)];
+            Array.Copy(answer, DataOffset(key.Length), data, 0, data.Length);
             return data;
         }
 
@@ -697,7 +697,7 @@ namespace welnoRix
             AddUInt(message, addr);
             AddUInt(message, value);
             byte[] answer = Request(message);
-            error = (answer == null) ? -1 : answer[Data(0)];
+            error = (answer == null) ? -1 : answer[DataOffset(0)];
             return answer != null;
         }
 
@@ -712,7 +712,7 @@ namespace welnoRix
             {
                 return false;
             }
-            value = answer[Data(key.Length)];
+            value = answer[DataOffset(key.Length)];
             return true;
         }
 
@@ -723,7 +723,7 @@ namespace welnoRix
             {
                 return false;
             }
-            int pos = Data(key.Length);
+            int pos = DataOffset(key.Length);
             value = GetFloat(answer, ref pos);
             return true;
         }

@@ -12,7 +12,7 @@ namespace welnoRix
     public partial class RoundLed : UserControl
     {
         /// <summary>
-        /// These match the literal opacities set in both callbacks, 1.0 when on and 0.3 when off.
+        /// Opacities used by both callbacks: 1.0 when on and 0.3 when off.
         /// </summary>
         private const double CHECKED_OPACITY_VALUE = 1;
         private const double UNCHECKED_OPACITY_VALUE = 0.3;
@@ -76,13 +76,13 @@ namespace welnoRix
             "ForeColor",
             typeof(Color),
             typeof(RoundLed),
-            new FrameworkPropertyMetadata(Colors.Transparent, new PropertyChangedCallback(IsForeColorChanged)));
+            new FrameworkPropertyMetadata(Colors.Transparent, new PropertyChangedCallback(ForeColorChanged)));
 
         /// <summary>
         /// Rebuilds the fill brush whenever the colour changes and keeps the current state's
         /// brightness: 0.3 when off and 1.0 when on.
         /// </summary>
-        private static void IsForeColorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void ForeColorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             RoundLed roundLed = d as RoundLed;
             if (roundLed != null)
@@ -90,13 +90,13 @@ namespace welnoRix
                 if (!roundLed.IsChecked)
                 {
                     roundLed.PART_color.Fill = new SolidColorBrush(roundLed.ForeColor);
-                    roundLed.PART_color.Fill.Opacity = 0.3;
+                    roundLed.PART_color.Fill.Opacity = UNCHECKED_OPACITY_VALUE;
                     
                 }
                 else
                 {
                     roundLed.PART_color.Fill = new SolidColorBrush(roundLed.ForeColor);
-                    roundLed.PART_color.Fill.Opacity = 1.0;
+                    roundLed.PART_color.Fill.Opacity = CHECKED_OPACITY_VALUE;
                 }
             }
         }
@@ -135,7 +135,7 @@ namespace welnoRix
                     if (!roundLed.IsChecked)
                     {
                         roundLed.PART_color.Fill = new SolidColorBrush(roundLed.ForeColor);
-                        roundLed.PART_color.Fill.Opacity = 0.3;
+                        roundLed.PART_color.Fill.Opacity = UNCHECKED_OPACITY_VALUE;
                         // When the LED is an option box, turning it off raises no event. Only the
                         // LED that turns on reports, so a group of option buttons gives one
                         // notification per selection rather than two.
@@ -147,7 +147,7 @@ namespace welnoRix
                     else
                     {
                         roundLed.PART_color.Fill = new SolidColorBrush(roundLed.ForeColor);
-                        roundLed.PART_color.Fill.Opacity = 1.0;
+                        roundLed.PART_color.Fill.Opacity = CHECKED_OPACITY_VALUE;
                         if (roundLed.Checked != null)
                         {
                             roundLed.Checked(roundLed, new EventArgs());

@@ -93,9 +93,9 @@ namespace welnoRix
             LanguageManager.SetElementStyle(this.TextLimiterStatus, this.langpack.GetItem("07", "0802"));
             // A status of zero means the bass boost is off in the configuration. It is switched on
             // for the preview while the dialog is open, and OK or Cancel turns it back off.
-            if (this.devcon.BassBoostStatus == 0x00)
+            if (this.devcon.BassBoostStatus == (byte)Defines.GENERICSTATUS.STATUS_DISABLED)
             {
-                Message.MsgBassBoost(0x01);
+                Message.MsgBassBoost((byte)Defines.GENERICSTATUS.STATUS_ENABLED);
             }
             // Setting IsChecked raises the matching Pr*_Checked handler, which loads that preset
             // into the editor. Any value outside 0..3 falls back to preset A.
@@ -181,9 +181,9 @@ namespace welnoRix
                 this.devcon.ChannelBb[i].Filters[1] = this.bb_settings[i].Filters[1];
                 this.devcon.ChannelBb[i].Pinpoints[1] = this.bb_settings[i].Pinpoints[1];
             }
-            if (this.devcon.BassBoostStatus == 0x00)
+            if (this.devcon.BassBoostStatus == (byte)Defines.GENERICSTATUS.STATUS_DISABLED)
             {
-                Message.MsgBassBoost(0x00);
+                Message.MsgBassBoost((byte)Defines.GENERICSTATUS.STATUS_DISABLED);
             }
             // The timer is stopped and disposed before the window closes, so no poll runs against
             // a closed window.
@@ -207,9 +207,9 @@ namespace welnoRix
             // A short pause before the bass boost message, presumably so the device can take the
             // presets before it arrives.
             System.Threading.Thread.Sleep(500);
-            if (this.devcon.BassBoostStatus == 0x00)
+            if (this.devcon.BassBoostStatus == (byte)Defines.GENERICSTATUS.STATUS_DISABLED)
             {
-                Message.MsgBassBoost(0x00);
+                Message.MsgBassBoost((byte)Defines.GENERICSTATUS.STATUS_DISABLED);
             }
             timer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
             timer.Dispose();
@@ -226,78 +226,78 @@ namespace welnoRix
         private void PrA_Checked(object sender, RoutedEventArgs e)
         {
             byte preset = 0x00;
-            int type;
+            int group;
             BassBoostCtrl.Pinpoint pinpt;
 
             if (this.CheckSubwooferSpeakers.IsChecked == true)
             {
-                type = 0;
+                group = 0;
             }
             else
             {
-                type = 1;
+                group = 1;
             }
-            ((FrameworkElement)this.BassBoostItem).Tag = type;
+            this.BassBoostItem.Tag = group;
             // The pinpoint type passed to the editor is always 0x00. The stored type is not used
             // here.
-            pinpt = new BassBoostCtrl.Pinpoint((float)bb_settings[preset].Pinpoints[type].Position.X, (float)bb_settings[preset].Pinpoints[type].Position.Y, bb_settings[preset].Pinpoints[type].Bandwidth, 0x00);
+            pinpt = new BassBoostCtrl.Pinpoint((float)bb_settings[preset].Pinpoints[group].Position.X, (float)bb_settings[preset].Pinpoints[group].Position.Y, bb_settings[preset].Pinpoints[group].Bandwidth, 0x00);
             this.BassBoostItem.LoadSettings(pinpt);
         }
 
         private void PrB_Checked(object sender, RoutedEventArgs e)
         {
             byte preset = 0x01;
-            int type;
+            int group;
             BassBoostCtrl.Pinpoint pinpt;
 
             if (this.CheckSubwooferSpeakers.IsChecked == true)
             {
-                type = 0;
+                group = 0;
             }
             else
             {
-                type = 1;
+                group = 1;
             }
-            ((FrameworkElement)this.BassBoostItem).Tag = type;
-            pinpt = new BassBoostCtrl.Pinpoint((float)bb_settings[preset].Pinpoints[type].Position.X, (float)bb_settings[preset].Pinpoints[type].Position.Y, bb_settings[preset].Pinpoints[type].Bandwidth, 0x00);
+            this.BassBoostItem.Tag = group;
+            pinpt = new BassBoostCtrl.Pinpoint((float)bb_settings[preset].Pinpoints[group].Position.X, (float)bb_settings[preset].Pinpoints[group].Position.Y, bb_settings[preset].Pinpoints[group].Bandwidth, 0x00);
             this.BassBoostItem.LoadSettings(pinpt);
         }
 
         private void PrC_Checked(object sender, RoutedEventArgs e)
         {
             byte preset = 0x02;
-            int type;
+            int group;
             BassBoostCtrl.Pinpoint pinpt;
 
             if (this.CheckSubwooferSpeakers.IsChecked == true)
             {
-                type = 0;
+                group = 0;
             }
             else
             {
-                type = 1;
+                group = 1;
             }
-            ((FrameworkElement)this.BassBoostItem).Tag = type;
-            pinpt = new BassBoostCtrl.Pinpoint((float)bb_settings[preset].Pinpoints[type].Position.X, (float)bb_settings[preset].Pinpoints[type].Position.Y, bb_settings[preset].Pinpoints[type].Bandwidth, 0x00);
+            this.BassBoostItem.Tag = group;
+            pinpt = new BassBoostCtrl.Pinpoint((float)bb_settings[preset].Pinpoints[group].Position.X, (float)bb_settings[preset].Pinpoints[group].Position.Y, bb_settings[preset].Pinpoints[group].Bandwidth, 0x00);
             this.BassBoostItem.LoadSettings(pinpt);
         }
 
         private void PrD_Checked(object sender, RoutedEventArgs e)
         {
             byte preset = 0x03;
-            int type;
+            int group;
             BassBoostCtrl.Pinpoint pinpt;
 
             if (this.CheckSubwooferSpeakers.IsChecked == true)
             {
-                type = 0;
+                group = 0;
             }
             else
             {
-                type = 1;
+                group = 1;
             }
-            ((FrameworkElement)this.BassBoostItem).Tag = type;
-            pinpt = new BassBoostCtrl.Pinpoint((float)bb_settings[preset].Pinpoints[type].Position.X, (float)bb_settings[preset].Pinpoints[type].Position.Y, bb_settings[preset].Pinpoints[type].Bandwidth, 0x00);
+            this.BassBoostItem.Tag = group;
+            pinpt = new BassBoostCtrl.Pinpoint((float)bb_settings[preset].Pinpoints[group].Position.X, (float)bb_settings[preset].Pinpoints[group].Position.Y, bb_settings[preset].Pinpoints[group].Bandwidth, 0x00);
             this.BassBoostItem.LoadSettings(pinpt);
         }
 
@@ -331,7 +331,7 @@ namespace welnoRix
                 }
                 pinpt = new BassBoostCtrl.Pinpoint((float)bb_settings[preset].Pinpoints[0].Position.X, (float)bb_settings[preset].Pinpoints[0].Position.Y, bb_settings[preset].Pinpoints[0].Bandwidth, 0x00);
                 this.BassBoostItem.LoadSettings(pinpt);
-                ((FrameworkElement)this.BassBoostItem).Tag = 0;
+                this.BassBoostItem.Tag = 0;
             }
         }
 
@@ -363,7 +363,7 @@ namespace welnoRix
                 }
                 pinpt = new BassBoostCtrl.Pinpoint((float)bb_settings[preset].Pinpoints[1].Position.X, (float)bb_settings[preset].Pinpoints[1].Position.Y, bb_settings[preset].Pinpoints[1].Bandwidth, 0x00);
                 this.BassBoostItem.LoadSettings(pinpt);
-                ((FrameworkElement)this.BassBoostItem).Tag = 1;
+                this.BassBoostItem.Tag = 1;
             } 
         }
 
@@ -391,9 +391,9 @@ namespace welnoRix
                     Message.MsgBb((byte)i, this.devcon.ChannelBb[i]);
                 }
                 System.Threading.Thread.Sleep(500);
-                if (this.devcon.BassBoostStatus == 0x00)
+                if (this.devcon.BassBoostStatus == (byte)Defines.GENERICSTATUS.STATUS_DISABLED)
                 {
-                    Message.MsgBassBoost(0x00);
+                    Message.MsgBassBoost((byte)Defines.GENERICSTATUS.STATUS_DISABLED);
                 }
             }
         }
@@ -429,7 +429,7 @@ namespace welnoRix
 
                 form.Dispatcher.Invoke(new Action(delegate()
                 {
-                    if ((this.devcon.Source == 0x00) || (this.devcon.Source == 0x03))
+                    if ((this.devcon.Source == (byte)Defines.SOURCES.SOURCE_MASTER) || (this.devcon.Source == (byte)Defines.SOURCES.SOURCE_AUX))
                     {
                         Message.GetLimiterRegion(out limiter_region);
                     }        

@@ -63,7 +63,6 @@ namespace welnoRix
 
         private void Worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            LabelItem item;
             // Values outside 0..100 leave the bar unchanged, but the description is still applied.
             if ((e.ProgressPercentage >= this.barProgress.Minimum) && (e.ProgressPercentage <= this.barProgress.Maximum))
             {
@@ -72,8 +71,7 @@ namespace welnoRix
             if (e.UserState != null)    // only change the description if new info has arrived
             {
                 // UserState must be a LabelItem: any other type throws here.
-                item = (LabelItem)e.UserState;
-                LanguageManager.SetElementStyle(this.txtDescription, item);
+                LanguageManager.SetElementStyle(this.txtDescription, (LabelItem)e.UserState);
             }
         }
 

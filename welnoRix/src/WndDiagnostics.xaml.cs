@@ -43,10 +43,10 @@ namespace welnoRix
             // directory. Two saves in the same second overwrite each other. The report is
             // written encrypted, as GetDiagnostics writes it and Load reads it.
             DateTime now = DateTime.Now;
-            string s2 = ".\\" +
+            string path = ".\\" +
                         now.ToString("yy") + now.ToString("MM") + now.ToString("dd") + now.ToString("HH") + now.ToString("mm") + now.ToString("ss") + ".dgn";
 
-            File.WriteAllText(s2, Crypto.Encrypt(txtReport.Text));
+            File.WriteAllText(path, Crypto.Encrypt(txtReport.Text));
         }
 
         private void btnLoad_Click(object sender, RoutedEventArgs e)
@@ -60,9 +60,8 @@ namespace welnoRix
             {
                 // The file content goes through Crypto.Decrypt before it is shown, so only files
                 // written in encrypted form display as readable text.
-                string s1 = File.ReadAllText(openFileDialog.FileName);
-                string s2 = Cryptography.Crypto.Decrypt(s1);
-                txtReport.Text = s2;
+                string encrypted = File.ReadAllText(openFileDialog.FileName);
+                txtReport.Text = Cryptography.Crypto.Decrypt(encrypted);
             }
         }
 
@@ -77,17 +76,16 @@ namespace welnoRix
         /// </summary>
         public string GetDiagnostics()
         {
-            string s1 = "*** DIAGNOSTIC REPORT " + DateTime.Now.ToString("G") + " ***\n";
+            string report = "*** DIAGNOSTIC REPORT " + DateTime.Now.ToString("G") + " ***\n";
 
-            s1 += "\n";
+            report += "\n";
 
             DateTime now = DateTime.Now;
-            string s3 = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\" +
+            string path = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\" +
                         now.ToString("yy") + now.ToString("MM") + now.ToString("dd") + now.ToString("HH") + now.ToString("mm") + now.ToString("ss") + ".dgn";
 
-            string s2 = Crypto.Encrypt(s1);
-            File.WriteAllText(s3, s2);
-            return s3;
+            File.WriteAllText(path, Crypto.Encrypt(report));
+            return path;
         }
 
         private void DumpFlash_Click(object sender, RoutedEventArgs e)
@@ -128,7 +126,7 @@ namespace welnoRix
 
             // The loop prints addrmax-addrmin bytes and the line after it appends the byte at the
             // final index. So 0x100..0x10F shows 16 values.
-            for (l = 0; l<(long)(addrmax-addrmin); l++)
+            for (l = 0; l<(addrmax-addrmin); l++)
             {
                 // Two consecutive zero bytes start a new block separated by a blank line.
                 if (data[l] == 0 && data[l + 1] == 0)

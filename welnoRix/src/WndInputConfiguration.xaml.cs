@@ -111,20 +111,20 @@ namespace welnoRix
                 // The value 255 means there is no subwoofer composition and hides the row. Values
                 // other than 0, 1 and 2 keep the row visible but leave its text unset. This block
                 // sits inside the loop, so it runs on every pass with the same result.
-                if (devcon.DeviceIO.SubwooferComposition != 255)
+                if (devcon.DeviceIO.SubwooferComposition != (byte)Defines.SUBWOOFER_COMPOSITION_MODES.NOT_ALLOWED)
                 {
                     GridSubComp.Visibility = Visibility.Visible;
                     switch (devcon.DeviceIO.SubwooferComposition)
                     {
-                        case 0:
+                        case (byte)Defines.SUBWOOFER_COMPOSITION_MODES.PREOUT:
                             LanguageManager.SetElementStyle(SubComp, langpack.GetItem("06", "02020201"));
                             break;
 
-                        case 1:
+                        case (byte)Defines.SUBWOOFER_COMPOSITION_MODES.PARALLEL:
                             LanguageManager.SetElementStyle(SubComp, langpack.GetItem("06", "02020202"));
                             break;
 
-                        case 2:
+                        case (byte)Defines.SUBWOOFER_COMPOSITION_MODES.STEREO:
                             LanguageManager.SetElementStyle(SubComp, langpack.GetItem("06", "02020203"));
                             break;
                     }

@@ -54,10 +54,10 @@ namespace welnoRix
                  timer.Dispose();
              }
 
-             // If tab index 2 is selected at close, the source is reset with MsgSource(0).
+             // If tab index 2 is selected at close, the source is reset to SOURCE_MASTER.
              if (TabLiveMonitor.SelectedIndex == 2)
              {
-                 Message.MsgSource(0);
+                 Message.MsgSource((byte)Defines.SOURCES.SOURCE_MASTER);
              }
         }
  
@@ -70,9 +70,8 @@ namespace welnoRix
                 // Invoke blocks the pool thread until the UI thread has run the action.
                 this.Dispatcher.Invoke(new Action(() =>
                 {
-                    int i = wnd.TabLiveMonitor.SelectedIndex;
                     // Only the input tab, index 0, is polled. Other tabs do nothing on a tick.
-                    switch (i)
+                    switch (wnd.TabLiveMonitor.SelectedIndex)
                     {
                         case 0: // Input
                             InputRms();
@@ -95,7 +94,7 @@ namespace welnoRix
                 // Dispatcher.Invoke from the owning thread runs the action directly.
                 this.Dispatcher.Invoke(new Action(() =>
                 {
-                    float[] rms = new float[6];
+                    float[] rms;
 
                     Message.GetInputClip(out rms);
 

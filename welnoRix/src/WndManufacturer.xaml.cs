@@ -85,18 +85,18 @@ namespace welnoRix
             // A null serial from the unit is shown as "[null]" instead of being decoded.
             Message.MsgReadSerialNumber(out serial);
 
-            string ss;
+            string serial_text;
 
             if (serial != null)
             {
-                ss = System.Text.Encoding.UTF8.GetString(serial);
+                serial_text = System.Text.Encoding.UTF8.GetString(serial);
             }
             else
             {
-                ss = "[null]";
+                serial_text = "[null]";
             }
 
-            CurrentSerialId.Text = ss;
+            CurrentSerialId.Text = serial_text;
             // The handler is attached before the text is cleared so that this assignment fires it
             // and WriteSerialId starts disabled.
             NewSerialId.TextChanged += NewSerialId_TextChanged;

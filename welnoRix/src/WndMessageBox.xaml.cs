@@ -179,13 +179,13 @@ namespace welnoRix
             }
 
             LinearGradientBrush myLinearGradientBrush = new LinearGradientBrush();
-            Color endingcolor = Colors.White;
+            Color beginningcolor = Colors.White;
             double endingscaleoffset = 1.0;
             double beginningscaleoffset = 0.0;
             // The type color sits at offset 1 and white at offset 0. With the vertical start and
             // end points, the header fades from white at the top to the color at the bottom.
             myLinearGradientBrush.GradientStops.Add(new GradientStop(c, endingscaleoffset));
-            myLinearGradientBrush.GradientStops.Add(new GradientStop(endingcolor, beginningscaleoffset));
+            myLinearGradientBrush.GradientStops.Add(new GradientStop(beginningcolor, beginningscaleoffset));
             myLinearGradientBrush.StartPoint = new Point(0.5, 0);
             myLinearGradientBrush.EndPoint = new Point(0.5, 1);
             rctHeader.Fill = myLinearGradientBrush;

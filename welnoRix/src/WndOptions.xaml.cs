@@ -30,7 +30,7 @@ namespace welnoRix
             LanguageManager.SetElementStyle(btnOk, langpack.GetItem("99", "9904"));
 
             int i = 0;
-            int j = 0;
+            int selected = 0;
 
             // Item 0 is always the built-in default pack. Downloaded packs follow at indexes 1
             // onward, in list order, so each item index matches its position in the combo box.
@@ -44,13 +44,13 @@ namespace welnoRix
 
                 if (langpack.Code == lpack.Code)
                 {
-                    j = i;
+                    selected = i;
                 }
             }
 
-            // If the current code matches no downloaded pack, j stays 0 and the default pack is
+            // If the current code matches no downloaded pack, selected stays 0 and the default pack is
             // selected.
-            cmbLanguage.SelectedIndex = j;
+            cmbLanguage.SelectedIndex = selected;
             // Preset so a caller that reads LangCode after Cancel gets the language already in
             // use.
             LangCode = langpack.Code;
@@ -74,11 +74,10 @@ namespace welnoRix
         private void LanguagePack_Click(object sender, RoutedEventArgs e)
         {
             string sn = "66752030";
-            string lang = langpack.Code;
 
             // A nonzero return is treated as failure. The request uses the code of the current
             // pack.
-            if (WebClient.GetLanguagePack(sn, lang) != 0)
+            if (WebClient.GetLanguagePack(sn, langpack.Code) != 0)
             {
                 WndMessageBox wndm = new WndMessageBox(this,
                                                       langpack.GetItem("08", "07"),

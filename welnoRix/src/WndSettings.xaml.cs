@@ -70,7 +70,7 @@ namespace welnoRix
             devcon.MasterSelectReturnDelay = ReadByte(TxtMasterDelay, devcon.MasterSelectReturnDelay);
             for (int s = 0; s < presets.Length; s++)
             {
-                devcon.PreferentialPresets[s] = (byte)((presets[s].SelectedIndex < NO_PRESET_INDEX) ? presets[s].SelectedIndex : 255);
+                devcon.PreferentialPresets[s] = (byte)((presets[s].SelectedIndex < NO_PRESET_INDEX) ? presets[s].SelectedIndex : (int)Defines.PRESETS.PRESET_NO);
             }
             DialogResult = true;
         }
