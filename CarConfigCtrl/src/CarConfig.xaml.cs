@@ -7,6 +7,7 @@ using System.Windows.Shapes;
 using ChannelsListCtrl;
 using DeviceConfigurationCtrl;
 using LanguageCtrl;
+using Defines;
 
 namespace CarConfigCtrl
 {
@@ -84,7 +85,7 @@ namespace CarConfigCtrl
                     continue;
                 }
 
-                string name = langpack.GetItem("03", "11" + (ocfg.ChannelType & 0xF8).ToString("X2")).Label;
+                string name = langpack.GetItem("03", "11" + (ocfg.ChannelType & (int)SONORFRONT_TYPE.SF_MASK).ToString("X2")).Label;
                 if ((ocfg.ChannelType & 0x07) != 0)
                 {
                     name += " " + langpack.GetItem("03", "10" + (ocfg.ChannelType & 0x07).ToString("D2")).Label;

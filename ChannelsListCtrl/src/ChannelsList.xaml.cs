@@ -7,6 +7,7 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using DeviceConfigurationCtrl;
 using LanguageCtrl;
+using Defines;
 
 namespace ChannelsListCtrl
 {
@@ -175,7 +176,7 @@ namespace ChannelsListCtrl
                 // 0x28 and 0x48, and 0x20 is in both 0x28 and 0x60), so a type with more bits set
                 // takes the first branch that matches. For example, 0x68 gives front left, not
                 // rear left or center.
-                if ((channel_type & 0x28) == 0x28)
+                if ((channel_type & (int)SONORFRONT_TYPE.SF_FL) == (int)SONORFRONT_TYPE.SF_FL)
                 {
                     // The side name always ends with a space. Driver codes not listed below leave
                     // just that side name and the trailing space.
@@ -220,7 +221,7 @@ namespace ChannelsListCtrl
                     }
                     return s;
                 }
-                else if ((channel_type & 0x30) == 0x30)
+                else if ((channel_type & (int)SONORFRONT_TYPE.SF_FR) == (int)SONORFRONT_TYPE.SF_FR)
                 {
                     s = STR_FRONT_RIGHT + ' ';
                     switch (loudspeaker_type)
@@ -263,7 +264,7 @@ namespace ChannelsListCtrl
                     }
                     return s;
                 }
-                else if ((channel_type & 0x48) == 0x48)
+                else if ((channel_type & (int)SONORFRONT_TYPE.SF_RL) == (int)SONORFRONT_TYPE.SF_RL)
                 {
                     s = STR_REAR_LEFT + ' ';
                     switch (loudspeaker_type)
@@ -286,7 +287,7 @@ namespace ChannelsListCtrl
                     }
                     return s;
                 }
-                else if ((channel_type & 0x50) == 0x50)
+                else if ((channel_type & (int)SONORFRONT_TYPE.SF_RR) == (int)SONORFRONT_TYPE.SF_RR)
                 {
                     s = STR_REAR_RIGHT + ' ';
                     switch (loudspeaker_type)
@@ -309,7 +310,7 @@ namespace ChannelsListCtrl
                     }
                     return s;
                 }
-                else if ((channel_type & 0x60) == 0x60)
+                else if ((channel_type & (int)SONORFRONT_TYPE.SF_CN) == (int)SONORFRONT_TYPE.SF_CN)
                 {
                     s = STR_CENTER + ' ';
                     switch (loudspeaker_type)
@@ -332,15 +333,15 @@ namespace ChannelsListCtrl
                     }
                     return s;
                 }
-                else if ((byte)channel_type == 0x88)
+                else if ((byte)channel_type == (byte)CHANNEL_TYPE.CH_SL)
                 {
                     s = STR_SUBWOOFER_LEFT;
                 }
-                else if ((byte)channel_type == 0x90)
+                else if ((byte)channel_type == (byte)CHANNEL_TYPE.CH_SR)
                 {
                     s = STR_SUBWOOFER_RIGHT;
                 }
-                else if ((byte)channel_type == 0x80)
+                else if ((byte)channel_type == (byte)CHANNEL_TYPE.CH_SB)
                 {
                     s = STR_SUBWOOFER;
                 }
@@ -619,11 +620,11 @@ namespace ChannelsListCtrl
 
             // The rows share the height equally. For example, with a height of 180 each row is 20,
             // so y = 45 gives row 2. A click exactly on the bottom edge gives 9.
-            int iphy = (int)(p.Y / (ht / NCHSMAX));
+            int row = (int)(p.Y / (ht / NCHSMAX));
 
-            // traduce l'indice fisico in indice logico
+            // traduce l'indice logico in indice fisico
 
-            int index = devconf.DeviceIO.GetPhysicalIndex(iphy);
+            int index = devconf.DeviceIO.GetPhysicalIndex(row);
 
             // GetPhysicalIndex turns the row into an output index. Anything outside 0..8 is
             // ignored.
@@ -640,7 +641,7 @@ namespace ChannelsListCtrl
                             // selects the output before it.
                             if (devconf.DeviceIO.OutChannels[index].CanBridge == -1)
                             {
-                                // last of a birdge, selected first of the bridge
+                                // last of a bridge, selected first of the bridge
                                 index--;
                             }
                         }

@@ -80,10 +80,10 @@ namespace LevelsCtrl
         }
 
         /// <summary>
-        /// Shows a level in dB without raising LevelChanged. The flag (true when a channel is
+        /// Shows a level in dB without raising LevelChanged. single_channel (true when a channel is
         /// set on its own, false when all are loaded) changes nothing here.
         /// </summary>
-        public void SetLevelValue(double value_dB, bool flag)
+        public void SetLevelValue(double value_dB, bool single_channel)
         {
             SetSliderValue(value_dB);
             ResetLinkedLevel();

@@ -11,6 +11,7 @@ using DisplayCtrl;
 using USBCommCtrl;
 using DeviceConfigurationCtrl;
 using LanguageCtrl;
+using Defines;
 
 namespace LevelsCtrl
 {
@@ -132,19 +133,19 @@ namespace LevelsCtrl
 		{
 			LevelSlider[] levelarr = new LevelSlider[] { L1, L2, L3, L4, L5, L6, L7, L8, L9 };
 			RoundCheckBox[] mutearr = new RoundCheckBox[] { M1, M2, M3, M4, M5, M6, M7, M8, M9 };
-			RoundCheckBox[] solorr = new RoundCheckBox[] { S1, S2, S3, S4, S5, S6, S7, S8, S9 };
+			RoundCheckBox[] soloarr = new RoundCheckBox[] { S1, S2, S3, S4, S5, S6, S7, S8, S9 };
 			TextBlock[] textarr = new TextBlock[] { Ch1, Ch2, Ch3, Ch4, Ch5, Ch6, Ch7, Ch8, Ch9 };
 
 			for (int i = 0; i < NCHSMAX; i++)
 			{
 				levelarr[i].Visibility = Visibility.Hidden;
 				mutearr[i].Visibility = Visibility.Hidden;
-				solorr[i].Visibility = Visibility.Hidden;
+				soloarr[i].Visibility = Visibility.Hidden;
 				textarr[i].Visibility = Visibility.Hidden;
 
 				levelarr[i].IsEnabled = true;
 				mutearr[i].IsEnabled = true;
-				solorr[i].IsEnabled = true;
+				soloarr[i].IsEnabled = true;
 				textarr[i].IsEnabled = true;
 			}
 
@@ -160,7 +161,7 @@ namespace LevelsCtrl
 			// LayoutReset hides every channel first, so only the channels that SetChannelLayout
 			// marks below end up shown.
 			RoundCheckBox[] mutearr = new RoundCheckBox[] { M1, M2, M3, M4, M5, M6, M7, M8, M9 };
-			RoundCheckBox[] solorr = new RoundCheckBox[] { S1, S2, S3, S4, S5, S6, S7, S8, S9 };
+			RoundCheckBox[] soloarr = new RoundCheckBox[] { S1, S2, S3, S4, S5, S6, S7, S8, S9 };
 
 			LayoutReset();
 
@@ -197,10 +198,10 @@ namespace LevelsCtrl
 				{
 					if (devconf.DeviceIO.OutChannels[i].ChannelType != 0)
 					{
-						int aux = devconf.DeviceIO.OutChannels[i].ChannelIndex;
-						control_level_array.Add(levelarr[aux]);
-						control_solo_array.Add(solorr[aux]);
-						control_mute_array.Add(mutearr[aux]);
+						int channel_index = devconf.DeviceIO.OutChannels[i].ChannelIndex;
+						control_level_array.Add(levelarr[channel_index]);
+						control_solo_array.Add(soloarr[channel_index]);
+						control_mute_array.Add(mutearr[channel_index]);
 					}
 					else
 					{
@@ -237,7 +238,7 @@ namespace LevelsCtrl
 				Opt1In.IsChecked = false;
 				Opt2In.IsChecked = false;
 				AuxIn.IsChecked = false;
-				if (dc.DeviceIO.Opt1InEnable != (byte)0)
+				if (dc.DeviceIO.Opt1InEnable != 0)
 				{
 					LabelOpt1In.Opacity = 1.0;
 					Opt1In.Opacity = 1.0;
@@ -255,7 +256,7 @@ namespace LevelsCtrl
 				LabelAuxIn.Opacity = ENTER_HELP_OPACITY;
 				AuxIn.Opacity = ENTER_HELP_OPACITY;
 				AuxIn.IsEnabled = false;
-				if (dc.Source == 1)
+				if (dc.Source == (byte)SOURCES.SOURCE_OPT_1)
 				{
 					Opt1In.IsChecked = true;
 				}
@@ -278,7 +279,7 @@ namespace LevelsCtrl
 				Opt1In.IsChecked = false;
 				Opt2In.IsChecked = false;
 				AuxIn.IsChecked = false;
-				if (dc.DeviceIO.Opt1InEnable != (byte)0)
+				if (dc.DeviceIO.Opt1InEnable != 0)
 				{
 					LabelOpt1In.Opacity = 1.0;
 					Opt1In.Opacity = 1.0;
@@ -290,7 +291,7 @@ namespace LevelsCtrl
 					Opt1In.Opacity = ENTER_HELP_OPACITY;
 					Opt1In.IsEnabled = false;
 				}
-				if (dc.DeviceIO.Opt2InEnable != (byte)0)
+				if (dc.DeviceIO.Opt2InEnable != 0)
 				{
 					LabelOpt2In.Opacity = 1.0;
 					Opt2In.Opacity = 1.0;
@@ -302,7 +303,7 @@ namespace LevelsCtrl
 					Opt2In.Opacity = ENTER_HELP_OPACITY;
 					Opt2In.IsEnabled = false;
 				}
-				if (dc.DeviceIO.AuxInEnable != (byte)0)
+				if (dc.DeviceIO.AuxInEnable != 0)
 				{
 					LabelAuxIn.Opacity = 1.0;
 					AuxIn.Opacity = 1.0;
@@ -314,15 +315,15 @@ namespace LevelsCtrl
 					AuxIn.Opacity = ENTER_HELP_OPACITY;
 					AuxIn.IsEnabled = false;
 				}
-				if (dc.Source == 1)
+				if (dc.Source == (byte)SOURCES.SOURCE_OPT_1)
 				{
 					Opt1In.IsChecked = true;
 				}
-				else if (dc.Source == 2)
+				else if (dc.Source == (byte)SOURCES.SOURCE_OPT_2)
 				{
 					Opt2In.IsChecked = true;
 				}
-				else if (dc.Source == 3)
+				else if (dc.Source == (byte)SOURCES.SOURCE_AUX)
 				{
 					AuxIn.IsChecked = true;
 				}
@@ -346,21 +347,21 @@ namespace LevelsCtrl
 			PresetB.IsChecked = false;
 			PresetC.IsChecked = false;
 			PresetD.IsChecked = false;
-			if (dc.Preset == 3)
+			if (dc.Preset == (byte)PRESETS.PRESET_D)
 			{
 				PresetD.IsChecked = true;
 				PresetC.IsChecked = false;
 				PresetB.IsChecked = false;
 				PresetA.IsChecked = false;
 			}
-			else if (dc.Preset == 2)
+			else if (dc.Preset == (byte)PRESETS.PRESET_C)
 			{
 				PresetD.IsChecked = false;
 				PresetC.IsChecked = true;
 				PresetB.IsChecked = false;
 				PresetA.IsChecked = false;
 			}
-			else if (dc.Preset == 1)
+			else if (dc.Preset == (byte)PRESETS.PRESET_B)
 			{
 				PresetD.IsChecked = false;
 				PresetC.IsChecked = false;
@@ -396,21 +397,21 @@ namespace LevelsCtrl
 			PresetB.IsChecked = false;
 			PresetC.IsChecked = false;
 			PresetD.IsChecked = false;
-			if (dc.Preset == 3)
+			if (dc.Preset == (byte)PRESETS.PRESET_D)
 			{
 				PresetD.IsChecked = true;
 				PresetC.IsChecked = false;
 				PresetB.IsChecked = false;
 				PresetA.IsChecked = false;
 			}
-			else if (dc.Preset == 2)
+			else if (dc.Preset == (byte)PRESETS.PRESET_C)
 			{
 				PresetD.IsChecked = false;
 				PresetC.IsChecked = true;
 				PresetB.IsChecked = false;
 				PresetA.IsChecked = false;
 			}
-			else if (dc.Preset == 1)
+			else if (dc.Preset == (byte)PRESETS.PRESET_B)
 			{
 				PresetD.IsChecked = false;
 				PresetC.IsChecked = false;
@@ -434,7 +435,7 @@ namespace LevelsCtrl
 		{
 			if (usbdev.IsDeviceAttached)
 			{
-				if (usbdev.RunningMode == 1)
+				if (usbdev.RunningMode == (byte)DEVICE_RUNNING_MODE.DRM_APP)
 				{
 					// Running mode 1 and mode 2 fill the same rows with different language items.
 					// Any other mode blanks rows 1 to 5.
@@ -447,7 +448,7 @@ namespace LevelsCtrl
 					Display.Row4 = String.Empty;
 					Display.Row5 = String.Empty;
 				}
-				else if (usbdev.RunningMode == 2)
+				else if (usbdev.RunningMode == (byte)DEVICE_RUNNING_MODE.DRM_BOOT)
 				{
 					LanguageManager.SetElementStyle(Display.L1, langpack.GetItem("02", "0501"));
 					LanguageManager.SetElementStyle(Display.L2, langpack.GetItem("02", "0601"));
@@ -538,7 +539,7 @@ namespace LevelsCtrl
 		{
 			LevelSlider[] levelarr = new LevelSlider[] { L1, L2, L3, L4, L5, L6, L7, L8, L9 };
 			RoundCheckBox[] mutearr = new RoundCheckBox[] { M1, M2, M3, M4, M5, M6, M7, M8, M9 };
-			RoundCheckBox[] solorr = new RoundCheckBox[] { S1, S2, S3, S4, S5, S6, S7, S8, S9 };
+			RoundCheckBox[] soloarr = new RoundCheckBox[] { S1, S2, S3, S4, S5, S6, S7, S8, S9 };
 			TextBlock[] textarr = new TextBlock[] { Ch1, Ch2, Ch3, Ch4, Ch5, Ch6, Ch7, Ch8, Ch9 };
 
 			if (cc.Enabled)
@@ -548,7 +549,7 @@ namespace LevelsCtrl
 				{
 					levelarr[index].IsEnabled = false;
 					mutearr[index].IsEnabled = false;
-					solorr[index].IsEnabled = false;
+					soloarr[index].IsEnabled = false;
 				}
 				else
 				{
@@ -556,7 +557,7 @@ namespace LevelsCtrl
 					textarr[index].Visibility = Visibility.Visible;
 					levelarr[index].Visibility = Visibility.Visible;
 					mutearr[index].Visibility = Visibility.Visible;
-					solorr[index].Visibility = Visibility.Visible;
+					soloarr[index].Visibility = Visibility.Visible;
 				}
 			}
 		}
@@ -578,8 +579,8 @@ namespace LevelsCtrl
 				{
 					// Stored levels are linear gains, and the sliders work in dB. Example: 0.5
 					// gives 20*log10(0.5) ≈ -6.02 dB, and 1.0 gives 0 dB.
-					double aux = 20.0 * Math.Log10(dc.Level[dc.Preset,i]);
-					control_level_array[i].SetLevelValue(aux, false);
+					double level_dB = 20.0 * Math.Log10(dc.Level[dc.Preset,i]);
+					control_level_array[i].SetLevelValue(level_dB, false);
 				}
 				if (control_solo_array[i] != null)
 				{
@@ -606,8 +607,8 @@ namespace LevelsCtrl
 		{
 			if (control_level_array[index] != null)
 			{
-				double aux = 20.0 * Math.Log10(value);
-				control_level_array[index].SetLevelValue(aux, true);
+				double level_dB = 20.0 * Math.Log10(value);
+				control_level_array[index].SetLevelValue(level_dB, true);
 			}
 		}
 		#endregion
