@@ -362,9 +362,9 @@ namespace USBCommCtrl
             reader = new Thread(ReadReports) { IsBackground = true };
             reader.Start(s);
             FirmwareVersion = device.ReleaseNumber.Major + "." + device.ReleaseNumber.Minor;
-            byte[] mode = Request(new byte[] { (byte)OPCODES.MSG_PING, (byte)RCODES.READ_REQUEST }, ATTACH_TIMEOUT);
-            RunningMode = mode != null && mode.Length >= 4 ? mode[2] : (byte)0;
-            CUSTOMIZATION = mode != null && mode.Length >= 4 ? mode[3] : 0;
+            byte[] pingAnswer = Request(new byte[] { (byte)OPCODES.MSG_PING, (byte)RCODES.READ_REQUEST }, ATTACH_TIMEOUT);
+            RunningMode = pingAnswer != null && pingAnswer.Length >= 4 ? pingAnswer[2] : (byte)0;
+            CUSTOMIZATION = pingAnswer != null && pingAnswer.Length >= 4 ? pingAnswer[3] : 0;
             return true;
         }
 

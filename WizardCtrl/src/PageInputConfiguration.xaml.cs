@@ -90,40 +90,40 @@ namespace WizardCtrl
 		{
 			Defines.CHANNEL_TYPE[] channels_map = { (Defines.CHANNEL_TYPE)Ch1.SelectedValue, (Defines.CHANNEL_TYPE)Ch2.SelectedValue, (Defines.CHANNEL_TYPE)Ch3.SelectedValue, 
 											(Defines.CHANNEL_TYPE)Ch4.SelectedValue, (Defines.CHANNEL_TYPE)Ch5.SelectedValue, (Defines.CHANNEL_TYPE)Ch6.SelectedValue };
-			bool fl = false;
-			bool fr = false;
-			bool rl = false;
-			bool rr = false;
+			bool l1_full = false;
+			bool l2_full = false;
+			bool l1_bass = false;
+			bool l2_bass = false;
 			List<int> ch_index = new List<int>();
 
 			for (int i = 0; i < 6; i++)
 			{
 				if (channels_map[i] == Defines.CHANNEL_TYPE.FRONT_LEFT_L1_FULL_MIX_WEIGHTED)
 				{
-					fl = true;
+					l1_full = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.FRONT_LEFT_L2_FULL_MIX_WEIGHTED)
 				{
-					fr = true;
+					l2_full = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.FRONT_LEFT_L1_MIX_BASS_MIX_WEIGHTED)
 				{
-					rl = true;
+					l1_bass = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.FRONT_LEFT_L2_MIX_BASS_MIX_WEIGHTED)
 				{
-					rr = true;
+					l2_bass = true;
 					ch_index.Add(i);
 				}
 			}
 			// The empty case (no front-left role) is not among the accepted patterns, but then
 			// ch_index is already empty, so it returns nothing.
-			if (((fl == true) && (fr == false) && (rl == false) && (rr == false)) ||
-					 ((fl == false) && (fr == true) && (rl == true) && (rr == true)) ||
-					 ((fl == false) && (fr == true) && (rl == false) && (rr == true)))
+			if (((l1_full == true) && (l2_full == false) && (l1_bass == false) && (l2_bass == false)) ||
+					 ((l1_full == false) && (l2_full == true) && (l1_bass == true) && (l2_bass == true)) ||
+					 ((l1_full == false) && (l2_full == true) && (l1_bass == false) && (l2_bass == true)))
 			{
 				ch_index.Clear();
 			}
@@ -138,38 +138,38 @@ namespace WizardCtrl
 		{
 			Defines.CHANNEL_TYPE[] channels_map = { (Defines.CHANNEL_TYPE)Ch1.SelectedValue, (Defines.CHANNEL_TYPE)Ch2.SelectedValue, (Defines.CHANNEL_TYPE)Ch3.SelectedValue, 
 											(Defines.CHANNEL_TYPE)Ch4.SelectedValue, (Defines.CHANNEL_TYPE)Ch5.SelectedValue, (Defines.CHANNEL_TYPE)Ch6.SelectedValue };
-			bool fl = false;
-			bool fr = false;
-			bool rl = false;
-			bool rr = false;
+			bool l1_full = false;
+			bool l2_full = false;
+			bool l1_bass = false;
+			bool l2_bass = false;
 			List<int> ch_index = new List<int>();
 
 			for (int i = 0; i < 6; i++)
 			{
 				if (channels_map[i] == Defines.CHANNEL_TYPE.FRONT_RIGHT_L1_FULL_MIX_WEIGHTED)
 				{
-					fl = true;
+					l1_full = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.FRONT_RIGHT_L2_FULL_MIX_WEIGHTED)
 				{
-					fr = true;
+					l2_full = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.FRONT_RIGHT_L1_MIX_BASS_MIX_WEIGHTED)
 				{
-					rl = true;
+					l1_bass = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.FRONT_RIGHT_L2_MIX_BASS_MIX_WEIGHTED)
 				{
-					rr = true;
+					l2_bass = true;
 					ch_index.Add(i);
 				}
 			}
-			if (((fl == true) && (fr == false) && (rl == false) && (rr == false)) ||
-					 ((fl == false) && (fr == true) && (rl == true) && (rr == true)) ||
-					 ((fl == false) && (fr == true) && (rl == false) && (rr == true)))
+			if (((l1_full == true) && (l2_full == false) && (l1_bass == false) && (l2_bass == false)) ||
+					 ((l1_full == false) && (l2_full == true) && (l1_bass == true) && (l2_bass == true)) ||
+					 ((l1_full == false) && (l2_full == true) && (l1_bass == false) && (l2_bass == true)))
 			{
 				ch_index.Clear();
 			}
@@ -186,36 +186,36 @@ namespace WizardCtrl
 		{
 			Defines.CHANNEL_TYPE[] channels_map = { (Defines.CHANNEL_TYPE)Ch1.SelectedValue, (Defines.CHANNEL_TYPE)Ch2.SelectedValue, (Defines.CHANNEL_TYPE)Ch3.SelectedValue, 
 											(Defines.CHANNEL_TYPE)Ch4.SelectedValue, (Defines.CHANNEL_TYPE)Ch5.SelectedValue, (Defines.CHANNEL_TYPE)Ch6.SelectedValue };
-			bool fl = false;
-			bool fr = false;
-			bool rl = false;
+			bool l1_hybrid = false;
+			bool l2_hybrid = false;
+			bool l1_surround = false;
 			List<int> ch_index = new List<int>();
 
 			for (int i = 0; i < 6; i++)
 			{
 				if (channels_map[i] == Defines.CHANNEL_TYPE.REAR_LEFT_L1_HYBRID_MIX_WEIGHTED)
 				{
-					fl = true;
+					l1_hybrid = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.REAR_LEFT_L2_HYBRID_MIX_WEIGHTED)
 				{
-					fr = true;
+					l2_hybrid = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.REAR_LEFT_L1_SURROUND_MIX_WEIGHTED)
 				{
-					rl = true;
+					l1_surround = true;
 					ch_index.Add(i);
 				}
 			}
 
 			// The last two alternatives are the same pattern, so only three combinations are
 			// accepted.
-			if ((fl == false && fr == false && rl == false) ||
-					 (fl == true && fr == false && rl == false) ||
-					 (fl == false && fr == true && rl == true) ||
-					 (fl == false && fr == true && rl == true))
+			if ((l1_hybrid == false && l2_hybrid == false && l1_surround == false) ||
+					 (l1_hybrid == true && l2_hybrid == false && l1_surround == false) ||
+					 (l1_hybrid == false && l2_hybrid == true && l1_surround == true) ||
+					 (l1_hybrid == false && l2_hybrid == true && l1_surround == true))
 			{
 				ch_index.Clear();
 			}
@@ -230,32 +230,32 @@ namespace WizardCtrl
 			Defines.CHANNEL_TYPE[] channels_map = { (Defines.CHANNEL_TYPE)Ch1.SelectedValue, (Defines.CHANNEL_TYPE)Ch2.SelectedValue, (Defines.CHANNEL_TYPE)Ch3.SelectedValue, 
 											(Defines.CHANNEL_TYPE)Ch4.SelectedValue, (Defines.CHANNEL_TYPE)Ch5.SelectedValue, (Defines.CHANNEL_TYPE)Ch6.SelectedValue };
 			List<int> ch_index = new List<int>();
-			bool fl = false;
-			bool fr = false;
-			bool rl = false;
+			bool l1_hybrid = false;
+			bool l2_hybrid = false;
+			bool l1_surround = false;
 
 			for (int i = 0; i < 6; i++)
 			{
 				if (channels_map[i] == Defines.CHANNEL_TYPE.REAR_RIGHT_L1_HYBRID_MIX_WEIGHTED)
 				{
-					fl = true;
+					l1_hybrid = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.REAR_RIGHT_L2_HYBRID_MIX_WEIGHTED)
 				{
-					fr = true;
+					l2_hybrid = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.REAR_RIGHT_L1_SURROUND_MIX_WEIGHTED)
 				{
-					rl = true;
+					l1_surround = true;
 					ch_index.Add(i);
 				}
 			}
-			if ((fl == false && fr == false && rl == false) ||
-					 (fl == true && fr == false && rl == false) ||
-					 (fl == false && fr == true && rl == true) ||
-					 (fl == false && fr == true && rl == true))
+			if ((l1_hybrid == false && l2_hybrid == false && l1_surround == false) ||
+					 (l1_hybrid == true && l2_hybrid == false && l1_surround == false) ||
+					 (l1_hybrid == false && l2_hybrid == true && l1_surround == true) ||
+					 (l1_hybrid == false && l2_hybrid == true && l1_surround == true))
 			{
 				ch_index.Clear();
 			}
@@ -271,32 +271,32 @@ namespace WizardCtrl
 			Defines.CHANNEL_TYPE[] channels_map = { (Defines.CHANNEL_TYPE)Ch1.SelectedValue, (Defines.CHANNEL_TYPE)Ch2.SelectedValue, (Defines.CHANNEL_TYPE)Ch3.SelectedValue, 
 											(Defines.CHANNEL_TYPE)Ch4.SelectedValue, (Defines.CHANNEL_TYPE)Ch5.SelectedValue, (Defines.CHANNEL_TYPE)Ch6.SelectedValue };
 			List<int> ch_index = new List<int>();
-			bool fl = false;
-			bool fr = false;
-			bool rl = false;
+			bool l1_full = false;
+			bool l2_full = false;
+			bool l3_bass = false;
 
 			for (int i = 0; i < 6; i++)
 			{
 				if (channels_map[i] == Defines.CHANNEL_TYPE.CENTRAL_L1_FULL_MIX_UNWEIGHTED_NO_XO)
 				{
-					fl = true;
+					l1_full = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.CENTRAL_L2_FULL_MIX_UNWEIGHTED_NO_XO)
 				{
-					fr = true;
+					l2_full = true;
 					ch_index.Add(i);
 				}
 				if (channels_map[i] == Defines.CHANNEL_TYPE.CENTRAL_L3_BASS_MIX_UNWEIGHTED_NO_XO)
 				{
-					rl = true;
+					l3_bass = true;
 					ch_index.Add(i);
 				}
 			}
-			if ((fl == false && fr == false && rl == false) ||
-					 (fl == true && fr == false && rl == false) ||
-					 (fl == false && fr == true && rl == true) ||
-					 (fl == false && fr == true && rl == true))
+			if ((l1_full == false && l2_full == false && l3_bass == false) ||
+					 (l1_full == true && l2_full == false && l3_bass == false) ||
+					 (l1_full == false && l2_full == true && l3_bass == true) ||
+					 (l1_full == false && l2_full == true && l3_bass == true))
 			{
 				ch_index.Clear();
 			}

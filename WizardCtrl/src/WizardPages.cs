@@ -565,8 +565,7 @@ namespace WizardCtrl
         /// </summary>
         public void SaveSetup()
         {
-            SpeakerOutConfig config = (Page as PageOutputConfiguration).Channels.GetSpeakerConfig();
-            theWizard.spkconf = config;
+            theWizard.spkconf = (Page as PageOutputConfiguration).Channels.GetSpeakerConfig();
         }
 
         /// <summary>

@@ -141,13 +141,10 @@ namespace WizardCtrl
 			}
             
 			LinearGradientBrush brush = new LinearGradientBrush();
-			Color to = Colors.White;
-			double p1=1.0;
-			double p2=0.0;
             // Stop offsets, not insertion order, decide placement. White at offset 0 (top) fades
             // to the type colour at offset 1 (bottom).
-            brush.GradientStops.Add(new GradientStop(from, p1));
-            brush.GradientStops.Add(new GradientStop(to, p2));
+            brush.GradientStops.Add(new GradientStop(from, 1.0));
+            brush.GradientStops.Add(new GradientStop(Colors.White, 0.0));
             brush.StartPoint = new System.Windows.Point(0.5, 0.0);
             brush.EndPoint = new System.Windows.Point(0.5, 1.0);
 			

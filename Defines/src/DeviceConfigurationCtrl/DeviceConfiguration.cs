@@ -243,16 +243,13 @@ namespace DeviceConfigurationCtrl
                 if ((DeviceIO.OutChannels[ch].ChannelType & (byte)CHANNEL_MASK_LR.MASK_LR) == (byte)CHANNEL_MASK_LR.VALUE_MONO)
                 {
                     ChannelEq[Preset, ch].EQLinkLR = -1;
-                    ChannelEq[Preset, ch].EQLinkLR = -1;
                 }
                 else if (WorkingMode == (byte)WORKINGMODES.MODE_STANDARD)
                 {
                     ChannelEq[Preset, ch].EQLinkLR = 1;
-                    ChannelEq[Preset, ch].EQLinkLR = 1;
                 }
                 else
                 {
-                    ChannelEq[Preset, ch].EQLinkLR = 0;
                     ChannelEq[Preset, ch].EQLinkLR = 0;
                 }
 
@@ -335,12 +332,12 @@ namespace DeviceConfigurationCtrl
 
             // The version of the running executable is stamped into every new configuration and
             // then serialized with it.
-            System.Version info = System.Reflection.Assembly.GetEntryAssembly().GetName().Version;
+            System.Version version = System.Reflection.Assembly.GetEntryAssembly().GetName().Version;
 
-            SoftwareVersion[0] = info.Major;
-            SoftwareVersion[1] = info.Minor;
-            SoftwareVersion[2] = info.Build;
-            SoftwareVersion[3] = info.Revision;
+            SoftwareVersion[0] = version.Major;
+            SoftwareVersion[1] = version.Minor;
+            SoftwareVersion[2] = version.Build;
+            SoftwareVersion[3] = version.Revision;
 
             Source = 0;
             Preset = 0;
@@ -508,7 +505,7 @@ namespace DeviceConfigurationCtrl
             aIndexes.Add(-1); //for mid-high channels
             aIndexes.Add(-1); //for tweeter channels
 
-            int tam = 0;
+            int count = 0;
             for (int i = 0; i < N_MAX_CHANNELS; i++)
             {
 
@@ -523,23 +520,23 @@ namespace DeviceConfigurationCtrl
                         {
                             case (int)LOUDSPEAKER_BANDWIDTH.LB_FR:
                                 aIndexes[0] = i;
-                                tam++;
+                                count++;
                                 break;
                             case (int)LOUDSPEAKER_BANDWIDTH.LB_WF:
                                 aIndexes[1] = i;
-                                tam++;
+                                count++;
                                 break;
                             case (int)LOUDSPEAKER_BANDWIDTH.LB_MD:
                                 aIndexes[2] = i;
-                                tam++;
+                                count++;
                                 break;
                             case (int)LOUDSPEAKER_BANDWIDTH.LB_MH:
                                 aIndexes[3] = i;
-                                tam++;
+                                count++;
                                 break;
                             case (int)LOUDSPEAKER_BANDWIDTH.LB_TW:
                                 aIndexes[4] = i;
-                                tam++;
+                                count++;
                                 break;
                         }
                     }
@@ -556,7 +553,7 @@ namespace DeviceConfigurationCtrl
         #region File I/O
 
         /// <summary>
-        /// Funciï¿½n para guardar un objeto Device en un archivo binario
+        /// Función para guardar un objeto Device en un archivo binario
         /// </summary>
         /// <param name="info">Objeto del tipo SerializationInfo para guardar cualquier objeto Dispositivo</param>
         public void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -589,9 +586,9 @@ namespace DeviceConfigurationCtrl
         }
 
         /// <summary>
-        /// Funciï¿½n para extraer de un archivo binario un objeto Device
+        /// Función para extraer de un archivo binario un objeto Device
         /// </summary>
-        /// <param name="info">Objeto del con informaciï¿½n del Device extraï¿½do de un archivo binario</param>
+        /// <param name="info">Objeto del con información del Device extraído de un archivo binario</param>
         public DeviceConfiguration(SerializationInfo info, StreamingContext context)
         {
             // A file missing any of these keys makes GetValue throw SerializationException.

@@ -43,7 +43,7 @@ namespace DeviceConfigurationCtrl
                 OutChannels[i].ChannelIndex = i;
             }
 
-            SubwooferComposition = 0xFF;
+            SubwooferComposition = (byte)Defines.SUBWOOFER_COMPOSITION_MODES.NOT_ALLOWED;
             Opt1InEnable = 1;
             Opt2InEnable = 1;
             AuxInEnable = 1;

@@ -11,48 +11,46 @@ namespace DeviceConfigurationCtrl
         /// </summary>
         public static uint Float2UInt_32(int i, int d, float fval)
         {
-            uint num;
+            uint result;
             
             if(i != 0)
             {
-                num = (uint)Math.Pow(2, d);
-                float num2 = (float) num;
-                num = BitConverter.ToUInt32(BitConverter.GetBytes((int)(fval*num2)), 0);     
+                result = (uint)Math.Pow(2, d);
+                float scale = result;
+                result = BitConverter.ToUInt32(BitConverter.GetBytes((int)(fval*scale)), 0);     
             }
             else
             {
-                num = BitConverter.ToUInt32(BitConverter.GetBytes((int)fval), 0);  
+                result = BitConverter.ToUInt32(BitConverter.GetBytes((int)fval), 0);  
             }
             
-            return num;
+            return result;
         }
 
         public static float UInt2Float_32(int i, int d, uint uival)
         {
-            double num = Math.Pow(2, d);
+            double scale = Math.Pow(2, d);
             // The bits are read back as a signed int, so 0xFF800000 with d=23 gives -1.0.
-            float num2 = (float) ((int)uival/num);
-            return num2;
+            return (float)((int)uival / scale);
             
         }
         
         public static ushort Float2UInt_16(int i, int d, float fval)
         {
-            float num = (uint)Math.Pow(2, d);
-            uint num2 = BitConverter.ToUInt32(BitConverter.GetBytes((int)(fval*num)), 0);
+            float scale = (uint)Math.Pow(2, d);
+            uint scaled = BitConverter.ToUInt32(BitConverter.GetBytes((int)(fval*scale)), 0);
             // Keeps the top 16 bits of the scaled value. With d=31, 0.5 becomes 0x40000000 and the
             // result is 0x4000.
-            return (ushort)(num2 >> 16);
+            return (ushort)(scaled >> 16);
         }
 
         public static float UInt2Float_16(int i, int d, ushort uival)
         {
             // Moving the value to the top half restores its sign. 0x4000 with d=31 gives 0.5.
-            int num = (int)uival << 16;
-            double num2 = Math.Pow(2, d);
-            float num3 = (float) (num/num2);
+            int scaled = (int)uival << 16;
+            double scale = Math.Pow(2, d);
             
-            return num3;
+            return (float)(scaled / scale);
         }
     }
 }
