@@ -339,8 +339,8 @@ namespace DeviceConfigurationCtrl
             SoftwareVersion[2] = version.Build;
             SoftwareVersion[3] = version.Revision;
 
-            Source = 0;
-            Preset = 0;
+            Source = (byte)SOURCES.SOURCE_MASTER;
+            Preset = (byte)PRESETS.PRESET_A;
             Channel = 0;
 
             MasterVolume = 1;
