@@ -3,9 +3,8 @@ namespace welnoRix
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Markup;
 
-    public partial class MainWindow : Window, IComponentConnector
+    public partial class MainWindow : Window
     {
         /// <summary>
         /// Runs when a channel in the list is clicked. A plain click always goes through. A Ctrl-click
